@@ -1,0 +1,105 @@
+namespace BelviNo {
+    public class MainPage : System.Windows.Controls.UserControl {
+        internal System.Windows.Controls.Grid LayoutRoot;
+        internal TitleBar TitleBar;
+        internal System.Windows.Controls.Grid MainContainer;
+        internal System.Windows.Shapes.Path ResizeHandle;
+        private bool contentLoaded;
+        private MainContent mainContent;
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        public void InitializeComponent() {
+            if (contentLoaded) {
+                return;
+            }
+            contentLoaded = true;
+            System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/MainPage.xaml", System.UriKind.Relative));
+            LayoutRoot = (System.Windows.Controls.Grid)(object)base.FindName("LayoutRoot");
+            this.TitleBar = (TitleBar)(object)base.FindName("TitleBar");
+            MainContainer = (System.Windows.Controls.Grid)(object)base.FindName("MainContainer");
+            ResizeHandle = (System.Windows.Shapes.Path)(object)base.FindName("ResizeHandle");
+        }
+        public MainContent MainContent {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get {
+                return mainContent;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set {
+                mainContent = value;
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void ResizeWindowFromBottom(object sender, System.Windows.Input.MouseButtonEventArgs e) {
+            // DragResize only works out of browser with elevated trust; in the browser or without
+            // elevation the press is ignored rather than letting the call fail.
+            if (System.Windows.Application.Current.IsRunningOutOfBrowser && System.Windows.Application.Current.HasElevatedPermissions) {
+                System.Windows.Application.Current.MainWindow.DragResize(System.Windows.WindowResizeEdge.BottomRight);
+            }
+        }
+        /// <summary>
+        /// MainContent must exist before it is added to MainContainer, so the property is set
+        /// first.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void CreateMainContent() {
+            this.MainContent = new MainContent();
+            ((System.Windows.PresentationFrameworkCollection<System.Windows.UIElement>)((System.Windows.Controls.Panel)MainContainer).Children).Add((System.Windows.UIElement)this.MainContent);
+        }
+    }
+    public class LinkedImagesCheck : System.Windows.Controls.ChildWindow {
+        internal System.Windows.Controls.Grid LayoutRoot;
+        internal System.Windows.Controls.CheckBox chkCheckLinkedImages;
+        internal System.Windows.Controls.Button YesButton;
+        internal System.Windows.Controls.Button NoButton;
+        internal System.Windows.Controls.Button CancelButton;
+        private bool contentLoaded;
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        public void InitializeComponent() {
+            if (contentLoaded) {
+                return;
+            }
+            contentLoaded = true;
+            System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/LinkedImagesCheck.xaml", System.UriKind.Relative));
+            LayoutRoot = (System.Windows.Controls.Grid)(object)base.FindName("LayoutRoot");
+            chkCheckLinkedImages = (System.Windows.Controls.CheckBox)(object)base.FindName("chkCheckLinkedImages");
+            YesButton = (System.Windows.Controls.Button)(object)base.FindName("YesButton");
+            NoButton = (System.Windows.Controls.Button)(object)base.FindName("NoButton");
+            CancelButton = (System.Windows.Controls.Button)(object)base.FindName("CancelButton");
+        }
+        /// <summary>
+        /// Shows the dialog only when the setting is on and at least one linked image is still
+        /// unloaded; otherwise it returns without showing anything.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void Check() {
+            if (!Settings.Instance.CheckLinkedImages) return;
+            if (Storage.UnloadedLinkedImageAssets.Count <= 0) return;
+            new LinkedImagesCheck().Show();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void CancelButton_Click(object sender, System.Windows.RoutedEventArgs e) {
+            DialogResult = false;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void YesButton_Click(object sender, System.Windows.RoutedEventArgs e) {
+            // IsChecked is a nullable bool, so .Value throws if the box is ever left in the
+            // indeterminate state; the checkbox is assumed two-state.
+            Settings.Instance.CheckLinkedImages = chkCheckLinkedImages.IsChecked.Value;
+            Settings.Instance.Save();
+            // The setting is saved before loading starts, so the user's choice is kept even if
+            // loading the images fails.
+            new LinkedImagesWindow().LoadLinkedImages();
+            DialogResult = true;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void NoButton_Click(object sender, System.Windows.RoutedEventArgs e) {
+            // The No answer still saves the checkbox, so unticking it here stops Check from
+            // showing the dialog on later runs.
+            Settings.Instance.CheckLinkedImages = chkCheckLinkedImages.IsChecked.Value;
+            Settings.Instance.Save();
+            DialogResult = false;
+        }
+    }
+}
