@@ -17,6 +17,12 @@ namespace BelviNo
         /// </summary>
         public readonly bool Success;
 
+        public BackupRestoreArgs(int type, bool success)
+        {
+            Type = type;
+            Success = success;
+        }
+
         internal static bool AlwaysTrue()
         {
             return true;

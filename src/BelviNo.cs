@@ -6,6 +6,10 @@ namespace BelviNo {
         internal System.Windows.Shapes.Path ResizeHandle;
         private bool contentLoaded;
         private MainContent mainContent;
+        public MainPage() {
+            InitializeComponent();
+            CreateMainContent();
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
         public void InitializeComponent() {
@@ -54,6 +58,9 @@ namespace BelviNo {
         internal System.Windows.Controls.Button NoButton;
         internal System.Windows.Controls.Button CancelButton;
         private bool contentLoaded;
+        public LinkedImagesCheck() {
+            InitializeComponent();
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
         public void InitializeComponent() {

@@ -210,5 +210,10 @@ namespace BelviNo
     public class SelectedBrushEventArgs : EventArgs
     {
         public readonly Brush SelectedBrush;
+
+        public SelectedBrushEventArgs(Brush selectedBrush)
+        {
+            SelectedBrush = selectedBrush;
+        }
     }
 }

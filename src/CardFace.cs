@@ -61,7 +61,30 @@ namespace BelviNo
 		}
 		#endregion
 
+		#region Constructors
+
+		/// <summary>
+		/// A face of the card whose element is given: its first child element is the front, the
+		/// second the back.
+		/// </summary>
+		public CardFace(XElement cardElement, bool isFront)
+		{
+			this.cardFaceElement = cardElement;
+			this.IsFront = isFront;
+		}
+		#endregion
+
 		#region Properties
+
+		/// <summary>
+		/// The face's public properties; ThumbnailIndex is the one that holds the thumbnail image.
+		/// </summary>
+		public static class TypeInfo
+		{
+			public static readonly System.Reflection.PropertyInfo[] Properties = typeof(CardFace).GetProperties();
+
+			public static readonly int ThumbnailIndex = System.Array.FindIndex(Properties, p => p.PropertyType == typeof(ImageSource));
+		}
 
 		/// <summary>
 		/// Gets the name of this face.

@@ -21,6 +21,11 @@ namespace BelviNo
     public CardSearchWindow()
     {
       InitializeComponent();
+      _Result = new List<SearchResult>();
+      _BackgroundWorker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+      _BackgroundWorker.DoWork += _BackgroundWorker_DoWork;
+      _BackgroundWorker.ProgressChanged += _BackgroundWorker_ProgressChanged;
+      _BackgroundWorker.RunWorkerCompleted += _BackgroundWorker_RunWorkerCompleted;
     }
 
     void CardSearchWindow_KeyDown( object sender, KeyEventArgs e )

@@ -13,6 +13,20 @@ namespace BelviNo
     /// </summary>
     public abstract class EditingBase : INotifyPropertyChanged
     {
+        /// <summary>
+        /// The item is in ModifiedItemsContainer while it is dirty, so Storage.IsDirty sees it.
+        /// </summary>
+        protected EditingBase(XElement storageElement)
+        {
+            StorageElement = storageElement;
+            PropertyChanged += (s, e) =>
+            {
+                ModifiedItemsContainer.Items.Remove(this);
+                if (IsDirty)
+                    ModifiedItemsContainer.Items.Add(this);
+            };
+        }
+
         public XElement StorageElement { get; private set; }
 
         private bool _IsEditing;

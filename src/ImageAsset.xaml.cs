@@ -22,6 +22,12 @@ namespace BelviNo
       InitializeComponent();
     }
 
+    public ImageAsset(String imageUrl, String imageFile) : this()
+    {
+      ImageUrl  = imageUrl;
+      ImageFile = imageFile;
+    }
+
     /// <summary>
     /// Raised once the image has either loaded or failed, after the loading indicator is hidden.
     /// </summary>

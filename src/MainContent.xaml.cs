@@ -40,6 +40,22 @@ namespace BelviNo
         LicenseCode mtLicenseCode = new LicenseCode();
         PlayMode mPlayMode;
 
+        public MainContent()
+        {
+            InitializeComponent();
+            StorageBrowser.SelectedCardSetChanged += this.StorageBrowser_SelectedCardSetChanged;
+            DesignerFront.ThumbnailChanged += this.OnFrontThumbnailChanged;
+            DesignerBack.ThumbnailChanged += this.OnBackThumbnailChanged;
+            DesignerFront.SelectedElementChanged += this.OnFrontSelectedElementChanged;
+            DesignerBack.SelectedElementChanged += this.OnBackSelectedElementChanged;
+            ColorPicker.SelectedBrushChanged += this.RBoxBrushPicker_SelectedBrushChanged;
+            ThumbnailList.ListBoxCardThumbnails.SelectionChanged += new SelectionChangedEventHandler(this.ThumbnailList.ListBoxCardThumbnails_SelectionChanged);
+            RadDragAndDropManager.AddDragQueryHandler(ThumbnailList.ListBoxCardThumbnails, this.ListBox_LeftDragSource_DragQuery);
+            RadDragAndDropManager.AddDragInfoHandler(ThumbnailList.ListBoxCardThumbnails, this.ListBox_LeftDragSource_DragEnded);
+            RadDragAndDropManager.AddDropQueryHandler(ThumbnailList.ListBoxCardThumbnails, this.ListBox_RightDragTarget_DragQuery);
+            RadDragAndDropManager.AddDropInfoHandler(ThumbnailList.ListBoxCardThumbnails, this.ListBox_RightDragTarget_Drop);
+        }
+
         public CardFaceDesigner CardFaceDesigner
         {
             get { return m_prevSelectedCardFaceDesigner; }

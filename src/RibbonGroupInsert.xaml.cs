@@ -14,6 +14,13 @@ namespace BelviNo
         /// </summary>
         private Popup mSymbolPopup;
 
+        public RibbonGroupInsert()
+        {
+            this.InitializeComponent();
+            this.mSymbolPopup = new Popup();
+            this.mSymbolPopup.Child = new SymbolsControl { Command = (InsertSymbolCommand)this.Resources["InsertSymbolCommand"] };
+        }
+
         /// <summary>
         /// Called when the designer selection changes; the command always receives the element,
         /// even when it is not rich text.

@@ -10,6 +10,12 @@ namespace BelviNo
 {
     public partial class SettingsWindow
     {
+        public SettingsWindow()
+        {
+            InitializeComponent();
+            loadParameters();
+        }
+
         /// <summary>
         /// Fills every control from the current settings and storage; Reset calls it again so the
         /// dialog shows the defaults without reopening.

@@ -34,6 +34,11 @@ namespace BelviNo
 			}
 		}
 
+		public StorageBrowser()
+		{
+			InitializeComponent();
+		}
+
 		// Events
 
 		public event EventHandler<SelectedCardSetChangedEventArgs> SelectedCardSetChanged;

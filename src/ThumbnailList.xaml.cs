@@ -13,6 +13,7 @@ namespace BelviNo
     public ThumbnailList()
     {
       InitializeComponent();
+      Settings.Instance.PropertyChanged += Settings_PropertyChanged;
     }
 
     private void Settings_PropertyChanged(object o, PropertyChangedEventArgs pce)

@@ -17,6 +17,13 @@ namespace BelviNo
     {
         private RichTextBox richTextBox;
 
+        public RTBController(RichTextBox rtb)
+        {
+            this.richTextBox = rtb;
+            rtb.MouseLeftButtonUp += this.rtb_MouseLeftButtonUp;
+            rtb.MouseRightButtonDown += this.richTextBox_MouseRightButtonDown;
+        }
+
         private void rtb_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // Marking the left button release handled stops it bubbling to parent elements.

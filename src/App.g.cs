@@ -1,0 +1,29 @@
+#pragma warning disable 1591
+
+namespace BelviNo {
+	using System;
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Controls.Primitives;
+	using System.Windows.Media.Animation;
+	
+	
+	public partial class App : System.Windows.Application {
+		
+		private bool _contentLoaded;
+		
+		/// <summary>
+		/// InitializeComponent
+		/// </summary>
+		[System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		public void InitializeComponent() {
+			if (_contentLoaded) {
+				return;
+			}
+			_contentLoaded = true;
+			System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/App.xaml", System.UriKind.Relative));
+		}
+	}
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,32 @@
+#pragma warning disable 1591
+
+namespace BelviNo {
+	using System;
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Controls.Primitives;
+	using System.Windows.Media.Animation;
+	
+	
+	public partial class RibbonGroupCards : System.Windows.Controls.UserControl {
+		
+		internal System.Windows.Controls.Grid LayoutRoot;
+		
+		private bool _contentLoaded;
+		
+		/// <summary>
+		/// InitializeComponent
+		/// </summary>
+		[System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		public void InitializeComponent() {
+			if (_contentLoaded) {
+				return;
+			}
+			_contentLoaded = true;
+			System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/RibbonGroupCards.xaml", System.UriKind.Relative));
+			this.LayoutRoot = ((System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
+		}
+	}
+}
+
+#pragma warning restore 1591

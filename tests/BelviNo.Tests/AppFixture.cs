@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using BelviNo;
+using Headless;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelviNo.Tests
+{
+    /// <summary>
+    /// Each test starts the program as the host does, in a home folder of its own; the licence
+    /// check closes the main window, and the test goes on with the objects the start built.
+    /// </summary>
+    public abstract class AppTest : IDisposable
+    {
+        protected readonly string Home = Directory.CreateTempSubdirectory("belvino-").FullName;
+        protected App App;
+
+        protected AppTest()
+        {
+            Environment.SetEnvironmentVariable("HOME", Home);
+            App = (App)Host.Start(() => new App());
+        }
+
+        protected MainContent Main => App.MainContent;
+        protected StorageBrowser Browser => Main.StorageBrowser;
+        protected TreeViewEx Tree => Browser.TreeViewStorage;
+
+        protected static string StudiesPath(params string[] parts) =>
+            Path.Combine(new[] { Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Studies" }.Concat(parts).ToArray());
+
+        protected static T Named<T>(FrameworkElement root, string name) where T : FrameworkElement => User.Find<T>(root, e => e.Name == name);
+
+        protected static void Pump() => Host.Pump();
+
+        public void Dispose()
+        {
+            Host.Pump();
+            try { Directory.Delete(Home, true); } catch (IOException) { }
+        }
+    }
+}
