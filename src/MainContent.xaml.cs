@@ -301,10 +301,10 @@ namespace BelviNo
         {
             if (show)
             {
-                if (StorageBrowser != null)
+                // The width saved when the browser was hidden is put back; before any hiding there
+                // is nothing to restore.
+                if (StorageBrowser != null && darchiveWidth.HasValue)
                 {
-                    // When the browser is shown, this reads the width saved when it was hidden. It
-                    // has no value if the browser has never been hidden.
                     ColumnDefinitionStorage.Width = new GridLength(darchiveWidth.Value, GridUnitType.Pixel);
                     GridSplitter.Visibility = Visibility.Visible;
                 }
@@ -312,8 +312,9 @@ namespace BelviNo
             else
             {
                 // The column width is saved before collapsing it to 0, so that showing the browser
-                // again restores the width the user left it at.
-                darchiveWidth = ColumnDefinitionStorage.Width.Value;
+                // again restores the width the user left it at; hiding it again keeps that width.
+                if (ColumnDefinitionStorage.Width.Value > 0)
+                    darchiveWidth = ColumnDefinitionStorage.Width.Value;
                 ColumnDefinitionStorage.Width = new GridLength(0, GridUnitType.Pixel);
                 GridSplitter.Visibility = Visibility.Collapsed;
             }

@@ -32,7 +32,7 @@ namespace System.Windows.Data
     {
         private readonly DependencyObject target;
         private readonly DependencyProperty property;
-        private readonly List<INotifyPropertyChanged> watched = new List<INotifyPropertyChanged>();
+        private readonly List<(INotifyPropertyChanged source, PropertyChangedEventHandler handler)> watched = new List<(INotifyPropertyChanged, PropertyChangedEventHandler)>();
         private PropertyInfo sourceProperty;
         private bool attached = true;
 
@@ -59,11 +59,18 @@ namespace System.Windows.Data
 
         private void Unwatch()
         {
-            foreach (var n in watched) n.PropertyChanged -= SourceChanged;
+            foreach (var w in watched) w.source.PropertyChanged -= w.handler;
             watched.Clear();
         }
 
-        private void SourceChanged(object sender, PropertyChangedEventArgs e) => Refresh();
+        // A change of the property on the path, or of all properties (an empty name), reads again.
+        private void Watch(object item, string name)
+        {
+            if (!(item is INotifyPropertyChanged n)) return;
+            PropertyChangedEventHandler h = (s, e) => { if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == name) Refresh(); };
+            n.PropertyChanged += h;
+            watched.Add((n, h));
+        }
 
         internal void Refresh()
         {
@@ -77,7 +84,7 @@ namespace System.Windows.Data
             object value = item;
             for (int i = 0; i < path.Length && item != null; i++)
             {
-                if (item is INotifyPropertyChanged n) { n.PropertyChanged += SourceChanged; watched.Add(n); }
+                Watch(item, path[i]);
                 var p = item.GetType().GetProperty(path[i]);
                 if (i == path.Length - 1) { DataItem = item; sourceProperty = p; }
                 value = p?.GetValue(item);

@@ -23,6 +23,7 @@ namespace BelviNo.Tests
         protected AppTest()
         {
             Environment.SetEnvironmentVariable("HOME", Home);
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             App = (App)Host.Start(() => new App());
         }
 
