@@ -5,7 +5,7 @@ namespace BelviNo
     public partial class App : Application
     {
         /// <summary>
-        /// Set by Shutdown, so closing the main window then asks nothing.
+        /// Set while Shutdown closes the main window, so that close asks nothing.
         /// </summary>
         private bool shuttingDown;
 
@@ -68,6 +68,7 @@ namespace BelviNo
         {
             shuttingDown = true;
             MainWindow.Close();
+            shuttingDown = false;
         }
     }
 }
