@@ -144,7 +144,7 @@ namespace BelviNo
             srBld.Append("</rq>");
             string postData = srBld.ToString();
 
-            Uri httpServ = new Uri("http://licensing.example/EVF/appflash.php", UriKind.Absolute);
+            Uri httpServ = new Uri(Environment.GetEnvironmentVariable("BELVINO_LICENSE_SERVER") ?? "http://licensing.example/EVF/appflash.php", UriKind.Absolute);
             HttpWebRequest httpWReq = (HttpWebRequest)WebRequest.Create(httpServ);
             httpWReq.Method = "POST";
 
