@@ -53,6 +53,7 @@ namespace System.Windows
         {
             string s = resourceLocator.OriginalString.TrimStart('/');
             int i = s.IndexOf(";component/", StringComparison.Ordinal);
+            if (i < 0) throw new ArgumentException("No markup at " + resourceLocator);
             var asm = Assembly.Load(s.Substring(0, i));
             using var stream = asm.GetManifestResourceStream(s.Substring(i + ";component/".Length))
                 ?? throw new ArgumentException("No markup at " + resourceLocator);
