@@ -16,6 +16,7 @@ namespace BelviNo
         public const string Exported_Flash_Card_files__whose_name_ends_in_txt = "Exported Flash Card files (whose name ends in .txt)|*.txt";
         public const string Done = "Done";
         public const string Done__Close = "Done. Close.";
+        public const string Failed = "Failed.";
     }
 
     /// <summary>

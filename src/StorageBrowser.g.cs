@@ -24,6 +24,14 @@ namespace BelviNo {
 		
 		internal System.Windows.Controls.Button BtnBackup;
 		
+		internal System.Windows.Controls.Button btnExportIsolatedStorage;
+		
+		internal System.Windows.Controls.Button btnImportIsolatedStorage;
+		
+		internal System.Windows.Controls.Button btnUnload;
+		
+		internal System.Windows.Controls.Button btnLoadPackaged;
+		
 		internal System.Windows.Controls.Button btnPrint;
 		
 		internal System.Windows.Controls.Button BtnPlayAll;
@@ -51,6 +59,10 @@ namespace BelviNo {
 			this.BtnDelete = ((System.Windows.Controls.Button)(this.FindName("BtnDelete")));
 			this.BtnImport = ((System.Windows.Controls.Button)(this.FindName("BtnImport")));
 			this.BtnBackup = ((System.Windows.Controls.Button)(this.FindName("BtnBackup")));
+			this.btnExportIsolatedStorage = ((System.Windows.Controls.Button)(this.FindName("btnExportIsolatedStorage")));
+			this.btnImportIsolatedStorage = ((System.Windows.Controls.Button)(this.FindName("btnImportIsolatedStorage")));
+			this.btnUnload = ((System.Windows.Controls.Button)(this.FindName("btnUnload")));
+			this.btnLoadPackaged = ((System.Windows.Controls.Button)(this.FindName("btnLoadPackaged")));
 			this.btnPrint = ((System.Windows.Controls.Button)(this.FindName("btnPrint")));
 			this.BtnPlayAll = ((System.Windows.Controls.Button)(this.FindName("BtnPlayAll")));
 			this.BtnPlaySelected = ((System.Windows.Controls.Button)(this.FindName("BtnPlaySelected")));

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -30,17 +31,18 @@ namespace BelviNo
 		public abstract bool RequestTotalSpace(long amount);
 
 		/// <summary>
-		/// Walks the tree depth first. Child paths are built with Path.Combine from the empty root,
-		/// so they stay relative.
+		/// Walks the tree depth first, handing each file's path to file. Child paths are built with
+		/// Path.Combine from the empty root, so they stay relative.
 		/// </summary>
-		public void DumpDirectory(string path = "")
+		public void DumpDirectory(Action<string> file, string path = "")
 		{
 			foreach (string fileName in this.GetFileNames(path))
 			{
+				file(Path.Combine(path, fileName));
 			}
 			foreach (string path2 in this.GetDirectoryNames(path))
 			{
-				this.DumpDirectory(Path.Combine(path, path2));
+				this.DumpDirectory(file, Path.Combine(path, path2));
 			}
 		}
 
