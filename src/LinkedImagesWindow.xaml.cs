@@ -1,15 +1,49 @@
-// Written by its issue; throws until then.
 using System;
 using System.Collections.Generic;
-using System.Windows;
+using System.IO;
+using System.Net.Http;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace BelviNo
 {
-    public class LinkedImagesWindow : ChildWindow
+    /// <summary>
+    /// Keeps copies of the images inserted by URL in the data folder, where LoadCardFace finds them.
+    /// </summary>
+    public partial class LinkedImagesWindow : ChildWindow
     {
-        public void LoadLinkedImages() { throw new NotImplementedException(); }
-        public void UnloadLinkedImages() { throw new NotImplementedException(); }
+        public LinkedImagesWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Shows the window while each unloaded image is downloaded; one that cannot be had stays
+        /// unloaded. The downloads come back on the UI thread.
+        /// </summary>
+        public async void LoadLinkedImages()
+        {
+            List<string> urls = Storage.UnloadedLinkedImageAssets;
+            ProgressBar.Maximum = urls.Count;
+            Show();
+            using (var client = new HttpClient())
+                foreach (string url in urls)
+                {
+                    try
+                    {
+                        Storage.ImportFile(new MemoryStream(await client.GetByteArrayAsync(url)), Storage.LinkedFileName(url));
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    ProgressBar.Value++;
+                }
+            Close();
+        }
+
+        public void UnloadLinkedImages()
+        {
+            foreach (string url in Storage.LoadedLinkedImageAssets)
+                StorageSystemLocal.Instance.DeleteFile(Path.Combine(Storage.DataFolder, Storage.LinkedFileName(url)));
+        }
     }
 }
