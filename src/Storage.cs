@@ -109,8 +109,8 @@ namespace BelviNo
                 }
                 if (element == null)
                     continue;
-                element.Width = (double)asset.Attribute("Width");
-                element.Height = (double)asset.Attribute("Height");
+                element.Width = (double?)asset.Attribute("Width") ?? double.NaN;
+                element.Height = (double?)asset.Attribute("Height") ?? double.NaN;
                 Canvas.SetLeft(element, (double?)asset.Attribute("Canvas.Left") ?? 0);
                 Canvas.SetTop(element, (double?)asset.Attribute("Canvas.Top") ?? 0);
                 canvas.Children.Add(element);
