@@ -265,7 +265,7 @@ namespace BelviNo
             backgroundBinding.Source = Settings.Instance;
             // The binding path is chosen once, from IsFront at the time SetDisplay runs; a later
             // change to IsFront does not switch the background until SetDisplay runs again.
-            backgroundBinding.Path = new PropertyPath(CardFace.IsFront ? "FrontBackgroundColor" : "BackBackgroundColor");
+            backgroundBinding.Path = new PropertyPath(CardFace.IsFront ? "CardFrontBackground" : "CardBackBackground");
             canvasBorder.SetBinding(Border.BackgroundProperty, backgroundBinding);
 
             // Bind the image that is going to be displayed

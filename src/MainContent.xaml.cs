@@ -974,9 +974,8 @@ namespace BelviNo
 
                 DragDropOperation interatingCommand = e.Options.Payload as DragDropOperation;
 
-                // The drag source removes the payload only once the drop is complete. The drop
-                // handler has already inserted it at its new place, so the list holds it once, at
-                // the new spot.
+                // After a drop on the list's empty end the card is there twice and the first, the
+                // old one, goes. A drop on an item has moved the card and cleared the payload.
                 sourceCollecton.Remove(interatingCommand.Payload);
             }
         }
@@ -1097,7 +1096,13 @@ namespace BelviNo
                 // After is stored as index + 1, so dropping after the last item of three inserts
                 // at 3, which appends to the list.
                 var insertIndex = draggedItem.DropPosition == DropPosition.Before ? index : index + 1;
+                // The card is moved here, so that the drag source, told afterwards, has nothing
+                // left to remove; coming from above, it frees a place before the insert index.
+                if (itemsSource.IndexOf(draggedItem.Payload) < insertIndex)
+                    insertIndex--;
+                itemsSource.Remove(draggedItem.Payload);
                 itemsSource.Insert(insertIndex, draggedItem.Payload);
+                draggedItem.Payload = null;
 
                 // The selection is set on a later dispatcher pass so that the list box has created
                 // the container for the inserted item first.
@@ -1178,6 +1183,7 @@ namespace BelviNo
                     // Append the card to the destination card set
                     perfDeck.InsertCard(card, perfDeck.Cards.Count(), true);
                     card.CardSet = perfDeck;
+                    card.UpdateIndex();
 
                     mocards.CollectionChanged += this.Cards_CollectionChanged;
                     UpdateCardIndices();
