@@ -56,6 +56,8 @@ namespace BelviNo
 
       SearchText.SelectAll();
       _Result.Clear();
+      // The grid lets go of the list, so that showing it again refreshes the rows.
+      Results.ItemsSource = null;
       Results.SelectedItem = null;
       ResultCount.Text = _Result.Count.ToString();
 

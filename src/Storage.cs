@@ -109,8 +109,9 @@ namespace BelviNo
                 }
                 if (element == null)
                     continue;
-                element.Width = (double)asset.Attribute("Width");
-                element.Height = (double)asset.Attribute("Height");
+                // An imported text box has no size: it takes that of its text.
+                element.Width = (double?)asset.Attribute("Width") ?? double.NaN;
+                element.Height = (double?)asset.Attribute("Height") ?? double.NaN;
                 Canvas.SetLeft(element, (double?)asset.Attribute("Canvas.Left") ?? 0);
                 Canvas.SetTop(element, (double?)asset.Attribute("Canvas.Top") ?? 0);
                 canvas.Children.Add(element);
