@@ -166,7 +166,7 @@ namespace System.Windows.Media.Imaging
         public BitmapImage(Uri uriSource)
         {
             UriSource = uriSource;
-            download = uriSource.IsAbsoluteUri && uriSource.IsFile ? File.ReadAllBytesAsync(uriSource.LocalPath)
+            download = uriSource.IsAbsoluteUri && uriSource.IsFile ? Task.Run(() => File.ReadAllBytesAsync(uriSource.LocalPath))
                 : uriSource.IsAbsoluteUri ? new HttpClient().GetByteArrayAsync(uriSource)
                 : Task.FromException<byte[]>(new Exception("AG_E_NETWORK_ERROR"));
         }

@@ -269,6 +269,13 @@ namespace Headless
             box.Text = text;
         }
 
+        // Typing into a rich text box replaces its selection, as typing or pasting there would.
+        public static void Type(RichTextBox box, string text)
+        {
+            box.Focus();
+            box.Selection.Text = text;
+        }
+
         // Picks an item of a list, combo box or grid by clicking its container.
         public static void Pick(Selector list, object item, ModifierKeys modifiers = ModifierKeys.None)
         {
