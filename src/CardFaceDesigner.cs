@@ -288,6 +288,8 @@ namespace BelviNo
             // ContentSurface part inside the ViewBox.
             controller = new DesignerController();
             controller.SetCanvas(contentSurface, ViewBox);
+            controller.SelectedElementChanged += WindowsSelectedElementChanged;
+            controller.ContentSurfaceChanged += ContentSurfaceChanged;
 
             // A left click that reaches the designer clears the selection.
             base.MouseLeftButtonDown += new MouseButtonEventHandler(StageMouseDown);
@@ -300,7 +302,7 @@ namespace BelviNo
             // The colour path is chosen once, from IsCardFront at the time the template is
             // applied; OnIsCardFrontChanged does not rebind, so changing the property later leaves
             // the background as it was.
-            b.Path = new PropertyPath(IsCardFront ? "CurrentFrontColor" : "CurrentBackColor");
+            b.Path = new PropertyPath(IsCardFront ? "CardFrontBackground" : "CardBackBackground");
             stage.SetBinding(Canvas.BackgroundProperty, b);
         }
 

@@ -43,6 +43,10 @@ namespace BelviNo
 
       BitmapImage IS = Image.Source as BitmapImage;
 
+      // An image that could not be read has no size to fit to; it keeps the size it has.
+      if (IS == null || IS.PixelWidth == 0)
+        return;
+
       // Get aspect ratio and requested size.
 
       s = new Size(IS.PixelWidth, IS.PixelHeight);
