@@ -550,9 +550,8 @@ namespace BelviNo
             FontFamily font = selection.GetPropertyValue(Inline.FontFamilyProperty) as FontFamily;
             if (font != null)
             {
-                // The family source must match one of the ComboBoxItem tags, because First throws
-                // when no item matches.
-                CBoxFonts.SelectedItem = CBoxFonts.Items.Cast<ComboBoxItem>().Where(item => (string)item.Tag == font.Source).First();
+                // A family that matches none of the ComboBoxItem tags leaves no font selected.
+                CBoxFonts.SelectedItem = CBoxFonts.Items.Cast<ComboBoxItem>().Where(item => (string)item.Tag == font.Source).FirstOrDefault();
             }
 
             // A mixed selection does not return a double here, so the size box keeps its last
@@ -745,8 +744,9 @@ namespace BelviNo
         private void cmbFonts_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The font name is read from the item's Tag, which matches the tags compared in
-            // UpdateFontControls.
-            ApplyFontFamily(new FontFamily((string)(e.AddedItems[0] as ComboBoxItem).Tag));
+            // UpdateFontControls. Clearing the selection applies nothing.
+            if (e.AddedItems.Count > 0)
+                ApplyFontFamily(new FontFamily((string)(e.AddedItems[0] as ComboBoxItem).Tag));
         }
 
         private void cmbFontSizes_SelectionChanged(object sender, SelectionChangedEventArgs e)

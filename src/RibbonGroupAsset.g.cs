@@ -12,6 +12,10 @@ namespace BelviNo {
 		
 		internal System.Windows.Controls.Grid LayoutRoot;
 		
+		internal System.Windows.Controls.Button BtnDeleteAsset;
+		
+		internal System.Windows.Controls.Button BtnFitAsset;
+		
 		private bool _contentLoaded;
 		
 		/// <summary>
@@ -25,6 +29,8 @@ namespace BelviNo {
 			_contentLoaded = true;
 			System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/RibbonGroupAsset.xaml", System.UriKind.Relative));
 			this.LayoutRoot = ((System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
+			this.BtnDeleteAsset = ((System.Windows.Controls.Button)(this.FindName("BtnDeleteAsset")));
+			this.BtnFitAsset = ((System.Windows.Controls.Button)(this.FindName("BtnFitAsset")));
 		}
 	}
 }

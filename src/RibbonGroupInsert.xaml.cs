@@ -19,6 +19,7 @@ namespace BelviNo
             this.InitializeComponent();
             this.mSymbolPopup = new Popup();
             this.mSymbolPopup.Child = new SymbolsControl { Command = (InsertSymbolCommand)this.Resources["InsertSymbolCommand"] };
+            this.mSymbolPopup.Closed += delegate { this.BtnInsertSymbol.IsChecked = false; };
         }
 
         /// <summary>
@@ -117,7 +118,8 @@ namespace BelviNo
 
         /// <summary>
         /// Places the symbol popup 80 pixels right of and below the card face designer's top-left
-        /// corner, e.g. a designer at (200, 100) gives (280, 180).
+        /// corner, e.g. a designer at (200, 100) gives (280, 180), and opens it while the toggle is
+        /// checked.
         /// </summary>
         public void OnInsertSymbol()
         {
@@ -127,6 +129,7 @@ namespace BelviNo
             pos.Y += 80;
             this.mSymbolPopup.HorizontalOffset = pos.X;
             this.mSymbolPopup.VerticalOffset = pos.Y;
+            this.mSymbolPopup.IsOpen = this.BtnInsertSymbol.IsChecked == true;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -7,8 +8,16 @@ namespace BelviNo
 {
     public partial class SymbolsControl : UserControl
     {
+        private const string Symbols = "αβγδεζηθλμξπρστφχψωΓΔΘΛΞΠΣΦΨΩ±×÷≠≈≤≥∞√∑∏∫∂°‰→←↑↓↔⇒⇔∀∃∈∉∩∪⊂⊃∅¬∧∨€£¥¢©®™§¶†•…";
+
         private Point? _mousePoint;
         private ICommand _command;
+
+        public SymbolsControl()
+        {
+            this.InitializeComponent();
+            this.ListBox.ItemsSource = Symbols.Select(c => c.ToString()).ToList();
+        }
 
         public ICommand Command
         {
