@@ -71,7 +71,6 @@ namespace System.Windows.Controls
             if (old == this) return true;
             FocusManager.focused = this;
             if (old is UIElement o) Raise(o, "LostFocus", new RoutedEventArgs());
-            Raise(this, "GotFocus", new RoutedEventArgs());
             return true;
         }
     }
@@ -172,14 +171,11 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty LeftProperty = DependencyProperty.RegisterAttached("Left", typeof(double), typeof(Canvas), null);
         public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached("Top", typeof(double), typeof(Canvas), null);
-        public static readonly DependencyProperty ZIndexProperty = DependencyProperty.RegisterAttached("ZIndex", typeof(int), typeof(Canvas), null);
 
         public static double GetLeft(UIElement element) => (double)element.GetValue(LeftProperty);
         public static void SetLeft(UIElement element, double length) => element.SetValue(LeftProperty, length);
         public static double GetTop(UIElement element) => (double)element.GetValue(TopProperty);
         public static void SetTop(UIElement element, double length) => element.SetValue(TopProperty, length);
-        public static int GetZIndex(UIElement element) => (int)element.GetValue(ZIndexProperty);
-        public static void SetZIndex(UIElement element, int value) => element.SetValue(ZIndexProperty, value);
     }
 
     public class Grid : Panel
@@ -187,14 +183,12 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty RowProperty = DependencyProperty.RegisterAttached("Row", typeof(int), typeof(Grid), null);
         public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), null);
         public static readonly DependencyProperty RowSpanProperty = DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
-        public static readonly DependencyProperty ColumnSpanProperty = DependencyProperty.RegisterAttached("ColumnSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
 
         public RowDefinitionCollection RowDefinitions { get; } = new RowDefinitionCollection();
         public ColumnDefinitionCollection ColumnDefinitions { get; } = new ColumnDefinitionCollection();
 
         public static int GetRow(FrameworkElement element) => (int)element.GetValue(RowProperty);
         public static void SetRow(FrameworkElement element, int value) => element.SetValue(RowProperty, value);
-        public static void SetColumn(FrameworkElement element, int value) => element.SetValue(ColumnProperty, value);
     }
 
     public class RowDefinition : DependencyObject
@@ -258,7 +252,6 @@ namespace System.Windows.Controls
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public int SelectionStart { get; set; }
         public int SelectionLength { get; set; }
-        public bool AcceptsReturn { get; set; }
         public TextWrapping TextWrapping { get; set; }
         public event TextChangedEventHandler TextChanged;
 
@@ -294,30 +287,25 @@ namespace System.Windows.Controls
     {
         private Uri source;
         public Uri Source { get => source; set { source = value; Opened(); } }
-        public bool AutoPlay { get; set; } = true;
         public MediaElementState CurrentState { get; private set; }
         public event RoutedEventHandler MediaOpened;
         public event EventHandler<ExceptionRoutedEventArgs> MediaFailed;
-        public event RoutedEventHandler MediaEnded;
 
         public void SetSource(Stream stream) => Opened();
 
         private void Opened()
         {
-            CurrentState = AutoPlay ? MediaElementState.Playing : MediaElementState.Stopped;
+            CurrentState = MediaElementState.Playing;
             Dispatcher.BeginInvoke(() => MediaOpened?.Invoke(this, new RoutedEventArgs { OriginalSource = this }));
         }
 
         public void Play() => CurrentState = MediaElementState.Playing;
-        public void Pause() => CurrentState = MediaElementState.Paused;
-        public void Stop() => CurrentState = MediaElementState.Stopped;
     }
 
-    public enum MediaElementState { Closed, Opening, Buffering, Playing, Paused, Stopped }
+    public enum MediaElementState { Closed, Playing }
 
     public class ProgressBar : RangeBase
     {
-        public bool IsIndeterminate { get; set; }
     }
 
     public class Slider : RangeBase
@@ -375,7 +363,6 @@ namespace System.Windows.Controls
         private bool? dialogResult;
 
         public string Title { get; set; }
-        public bool HasCloseButton { get; set; } = true;
         public bool? DialogResult { get => dialogResult; set { dialogResult = value; Close(); } }
         public event EventHandler Closed;
         public event EventHandler<System.ComponentModel.CancelEventArgs> Closing;
@@ -404,16 +391,14 @@ namespace System.Windows.Controls.Primitives
     public class ButtonBase : ContentControl
     {
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(ButtonBase), null);
-        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(ButtonBase), null);
 
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
         public event RoutedEventHandler Click;
 
         protected virtual void OnClick()
         {
             Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
-            if (Command != null && Command.CanExecute(CommandParameter)) Command.Execute(CommandParameter);
+            if (Command != null && Command.CanExecute(null)) Command.Execute(null);
         }
 
         internal void PerformClick() => OnClick();
@@ -475,14 +460,12 @@ namespace System.Windows.Controls.Primitives
         public double VerticalChange { get; }
     }
 
-    public class DragStartedEventArgs : RoutedEventArgs { }
     public class DragCompletedEventArgs : RoutedEventArgs { }
 
     // Turns a press, moves and a release into drag events, as Silverlight's Thumb does.
     public class Thumb : Control
     {
         private Point? start;
-        public event EventHandler<DragStartedEventArgs> DragStarted;
         public event EventHandler<DragDeltaEventArgs> DragDelta;
         public event EventHandler<DragCompletedEventArgs> DragCompleted;
 
@@ -491,7 +474,6 @@ namespace System.Windows.Controls.Primitives
             e.Handled = true;
             start = e.GetPosition(null);
             CaptureMouse();
-            DragStarted?.Invoke(this, new DragStartedEventArgs { OriginalSource = this });
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -522,7 +504,6 @@ namespace System.Windows.Controls.Primitives
         public bool IsOpen { get => (bool)GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
         public double HorizontalOffset { get; set; }
         public double VerticalOffset { get; set; }
-        public event EventHandler Opened;
         public event EventHandler Closed;
 
         internal override IEnumerable<UIElement> VisualChildren => Enumerable.Empty<UIElement>();
@@ -541,7 +522,6 @@ namespace System.Windows.Controls.Primitives
                 {
                     Headless.User.OpenPopups.Add(this);
                     if (Child != null && !Child.IsLive) Child.GoLive();
-                    Opened?.Invoke(this, EventArgs.Empty);
                 }
                 else
                 {

@@ -76,8 +76,6 @@ namespace System.Windows
 
         public Dispatcher Dispatcher => Dispatcher.Current;
 
-        public bool CheckAccess() => true;
-
         internal virtual DependencyObject InheritanceParent => null;
 
         public object GetValue(DependencyProperty dp)
@@ -107,14 +105,6 @@ namespace System.Windows
             store[dp] = value;
             Changed(dp, old);
             push?.TargetChanged();
-        }
-
-        public void ClearValue(DependencyProperty dp)
-        {
-            ClearBinding(dp);
-            object old = GetValue(dp);
-            local.Remove(dp);
-            Changed(dp, old);
         }
 
         internal void ClearStyleValue(DependencyProperty dp)
@@ -309,7 +299,6 @@ namespace System.Windows
 
     public class ClosingEventArgs : CancelEventArgs
     {
-        public bool IsCancelable => true;
     }
 
     // Silverlight's DirectX adapter list; this machine has no graphics device, so the list is empty.
@@ -340,8 +329,6 @@ namespace System.Windows.Threading
             queue.Enqueue(() => Headless.Host.Invoke(d, null, args));
             return new DispatcherOperation();
         }
-
-        public bool CheckAccess() => true;
 
         // Runs what is queued and the timers that are due; true when anything ran.
         internal bool RunPending()

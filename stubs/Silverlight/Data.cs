@@ -24,8 +24,6 @@ namespace System.Windows.Data
         public object Source { get; set; }
         public BindingMode Mode { get; set; }
         public UpdateSourceTrigger UpdateSourceTrigger { get; set; }
-        public IValueConverter Converter { get; set; }
-        public object ConverterParameter { get; set; }
     }
 
     public class BindingExpression
@@ -92,8 +90,6 @@ namespace System.Windows.Data
             }
             if (path.Length == 0) DataItem = item;
             else if (item == null) value = null;
-            if (ParentBinding.Converter != null)
-                value = ParentBinding.Converter.Convert(value, property.PropertyType, ParentBinding.ConverterParameter, CultureInfo.CurrentCulture);
             if (value == null && property.PropertyType.IsValueType) value = property.Metadata.DefaultValue;
             if (property.PropertyType == typeof(string) && value != null && !(value is string)) value = value.ToString();
             target.SetBindingValue(property, value);
@@ -109,8 +105,6 @@ namespace System.Windows.Data
         {
             if (sourceProperty == null || DataItem == null || !sourceProperty.CanWrite) return;
             object value = target.GetValue(property);
-            if (ParentBinding.Converter != null)
-                value = ParentBinding.Converter.ConvertBack(value, sourceProperty.PropertyType, ParentBinding.ConverterParameter, CultureInfo.CurrentCulture);
             sourceProperty.SetValue(DataItem, Xaml.XamlLoader.Coerce(value, sourceProperty.PropertyType));
         }
     }

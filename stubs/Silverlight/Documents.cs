@@ -92,7 +92,6 @@ namespace System.Windows.Documents
         internal readonly int offset;
         internal TextPointer(RichTextBox owner, int offset) { this.owner = owner; this.offset = Math.Max(0, Math.Min(offset, owner.TextLength)); }
         public TextPointer GetPositionAtOffset(int offset, LogicalDirection direction) => new TextPointer(owner, this.offset + offset);
-        public int CompareTo(TextPointer position) => offset.CompareTo(position.offset);
     }
 
     // The selection, counted in characters of the text with one break between paragraphs.

@@ -83,7 +83,6 @@ namespace System.Windows
         public event MouseEventHandler MouseMove { add => AddH("MouseMove", value); remove => RemoveH("MouseMove", value); }
         public event KeyEventHandler KeyDown { add => AddH("KeyDown", value); remove => RemoveH("KeyDown", value); }
         public event KeyEventHandler KeyUp { add => AddH("KeyUp", value); remove => RemoveH("KeyUp", value); }
-        public event RoutedEventHandler GotFocus { add => AddH("GotFocus", value); remove => RemoveH("GotFocus", value); }
         public event RoutedEventHandler LostFocus { add => AddH("LostFocus", value); remove => RemoveH("LostFocus", value); }
         public event DragEventHandler Drop { add => AddH("Drop", value); remove => RemoveH("Drop", value); }
         #endregion
@@ -129,7 +128,6 @@ namespace System.Windows
             IsLive = false;
             liveCount++;
             foreach (var c in VisualChildren.ToList()) if (c.IsLive) c.GoDead();
-            InvokeH("Unloaded", this, new RoutedEventArgs { OriginalSource = this });
         }
 
         internal virtual void OnGoingLive() { }
@@ -163,10 +161,7 @@ namespace System.Windows
         protected virtual void OnMouseLeftButtonDown(MouseButtonEventArgs e) { }
         protected virtual void OnMouseLeftButtonUp(MouseButtonEventArgs e) { }
         protected virtual void OnMouseMove(MouseEventArgs e) { }
-        protected virtual void OnKeyDown(KeyEventArgs e) { }
         protected virtual void OnKeyUp(KeyEventArgs e) { }
-        protected virtual void OnGotFocus(RoutedEventArgs e) { }
-        protected virtual void OnLostFocus(RoutedEventArgs e) { }
         protected virtual void OnDrop(DragEventArgs e) { }
 
         internal void CallClassHandler(string name, RoutedEventArgs e)
@@ -176,10 +171,7 @@ namespace System.Windows
                 case "MouseLeftButtonDown": OnMouseLeftButtonDown((MouseButtonEventArgs)e); break;
                 case "MouseLeftButtonUp": OnMouseLeftButtonUp((MouseButtonEventArgs)e); break;
                 case "MouseMove": OnMouseMove((MouseEventArgs)e); break;
-                case "KeyDown": OnKeyDown((KeyEventArgs)e); break;
                 case "KeyUp": OnKeyUp((KeyEventArgs)e); break;
-                case "GotFocus": OnGotFocus(e); break;
-                case "LostFocus": OnLostFocus(e); break;
                 case "Drop": OnDrop((DragEventArgs)e); break;
             }
         }
@@ -230,7 +222,6 @@ namespace System.Windows
         internal bool HasResources => resources != null;
 
         public event RoutedEventHandler Loaded { add => AddH("Loaded", value); remove => RemoveH("Loaded", value); }
-        public event RoutedEventHandler Unloaded { add => AddH("Unloaded", value); remove => RemoveH("Unloaded", value); }
         public event SizeChangedEventHandler SizeChanged { add => AddH("SizeChanged", value); remove => RemoveH("SizeChanged", value); }
 
         public object FindName(string name)
@@ -298,10 +289,9 @@ namespace System.Windows
         public Style() { }
         public Style(Type targetType) { TargetType = targetType; }
         public Type TargetType { get; set; }
-        public Style BasedOn { get; set; }
         public SetterBaseCollection Setters { get; } = new SetterBaseCollection();
 
-        internal IEnumerable<Setter> AllSetters() => (BasedOn?.AllSetters() ?? Enumerable.Empty<Setter>()).Concat(Setters.OfType<Setter>());
+        internal IEnumerable<Setter> AllSetters() => Setters.OfType<Setter>();
     }
 
     public class SetterBase : DependencyObject { }
@@ -344,10 +334,7 @@ namespace System.Windows
         internal UIElement Build(FrameworkElement templatedParent) => source?.Build(templatedParent) as UIElement;
     }
 
-    public class DataTemplate : FrameworkTemplate
-    {
-        public DependencyObject LoadContent() => Build(null);
-    }
+    public class DataTemplate : FrameworkTemplate { }
 
     public class HierarchicalDataTemplate : DataTemplate
     {

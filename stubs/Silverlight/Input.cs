@@ -59,10 +59,6 @@ namespace System.Windows.Input
 
     public static class Cursors
     {
-        public static Cursor Arrow { get; } = new Cursor();
         public static Cursor Hand { get; } = new Cursor();
-        public static Cursor SizeAll { get; } = new Cursor();
-        public static Cursor SizeNS { get; } = new Cursor();
-        public static Cursor SizeWE { get; } = new Cursor();
     }
 }

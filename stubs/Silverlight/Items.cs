@@ -436,8 +436,6 @@ namespace System.Windows.Controls
     public class DataGrid : Selector
     {
         public ObservableCollection<DataGridColumn> Columns { get; } = new ObservableCollection<DataGridColumn>();
-        public bool AutoGenerateColumns { get; set; } = true;
-        public bool IsReadOnly { get; set; }
         public event EventHandler<DataGridRowEventArgs> LoadingRow;
 
         protected override DependencyObject GetContainerForItemOverride() => new DataGridRow();

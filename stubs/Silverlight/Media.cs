@@ -165,13 +165,11 @@ namespace System.Windows.Media.Imaging
 
         public BitmapImage(Uri uriSource)
         {
-            UriSource = uriSource;
             download = uriSource.IsAbsoluteUri && uriSource.IsFile ? Task.Run(() => File.ReadAllBytesAsync(uriSource.LocalPath))
                 : uriSource.IsAbsoluteUri ? new HttpClient().GetByteArrayAsync(uriSource)
                 : Task.FromException<byte[]>(new Exception("AG_E_NETWORK_ERROR"));
         }
 
-        public Uri UriSource { get; }
         public event EventHandler<RoutedEventArgs> ImageOpened;
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
 
@@ -219,7 +217,6 @@ namespace System.Windows.Media.Animation
 
     public class DoubleAnimation : Timeline
     {
-        public double? From { get; set; }
         public double? To { get; set; }
     }
 
@@ -258,8 +255,6 @@ namespace System.Windows.Shapes
     public class Shape : FrameworkElement
     {
         public Brush Fill { get; set; }
-        public Brush Stroke { get; set; }
-        public double StrokeThickness { get; set; }
     }
 
     public class Rectangle : Shape { }
@@ -276,10 +271,7 @@ namespace System.Windows.Printing
     {
         public UIElement PageVisual { get; set; }
         public bool HasMorePages { get; set; }
-        public Size PrintableArea { get; internal set; }
     }
-
-    public class BeginPrintEventArgs : EventArgs { }
 
     public class EndPrintEventArgs : EventArgs
     {
@@ -289,20 +281,18 @@ namespace System.Windows.Printing
     // The printer stand-in: each page's visual is kept in Headless.User.PrintedPages.
     public class PrintDocument
     {
-        public event EventHandler<BeginPrintEventArgs> BeginPrint;
         public event EventHandler<PrintPageEventArgs> PrintPage;
         public event EventHandler<EndPrintEventArgs> EndPrint;
 
         public void Print(string documentName)
         {
-            BeginPrint?.Invoke(this, new BeginPrintEventArgs());
             Exception error = null;
             try
             {
                 PrintPageEventArgs page;
                 do
                 {
-                    page = new PrintPageEventArgs { PrintableArea = new Size(816, 1056) };
+                    page = new PrintPageEventArgs();
                     PrintPage?.Invoke(this, page);
                     Headless.User.PrintedPages.Add(page.PageVisual);
                 } while (page.HasMorePages);
