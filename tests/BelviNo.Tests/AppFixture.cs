@@ -38,6 +38,26 @@ namespace BelviNo.Tests
 
         protected static void Pump() => Host.Pump();
 
+        protected static ListBox Menu() => User.Find<ListBox>(User.OpenPopups.Last().Child);
+
+        protected void PickNew(string item)
+        {
+            User.Click(Browser.BtnNew);
+            User.Pick(Menu(), item);
+        }
+
+        protected TextBlock NameText(object item) => User.Find<TextBlock>(Tree.GetContainerFromItem(item));
+
+        // A new set in the first group (made when there is none), through the New menu.
+        protected CardSet NewSet()
+        {
+            if (!Browser.CardGroups.Any())
+                PickNew(Locale.Card_Group);
+            User.Click(NameText(Browser.CardGroups[0]));
+            PickNew(Locale.Card_Set);
+            return Browser.CardGroups[0].CardSets.Last();
+        }
+
         public void Dispose()
         {
             Host.Pump();

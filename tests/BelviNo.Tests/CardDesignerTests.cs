@@ -243,7 +243,7 @@ namespace BelviNo.Tests
         {
             Browser.Load();
             CardSet set = Browser.CardGroups.Single().CardSets.Single();
-            User.Click(User.Find<TextBlock>(Tree.GetContainerFromItem(set)));
+            User.Click(NameText(set));
             Pump();
             return set.Cards[0];
         }
@@ -284,7 +284,6 @@ namespace BelviNo.Tests
             User.Release(thumb);
         }
 
-        private static ListBox Menu() => User.Find<ListBox>(User.OpenPopups.Last().Child);
 
         private static Canvas Stage(CardFaceDesigner designer) => Named<Canvas>(designer, "PART_Canvas");
 

@@ -162,16 +162,8 @@ namespace BelviNo.Tests
 
         private CardSet OpenSet(int cards)
         {
-            if (!Browser.CardGroups.Any())
-            {
-                User.Click(Browser.BtnNew);
-                User.Pick(User.Find<ListBox>(User.OpenPopups.Last().Child), Locale.Card_Group);
-            }
-            User.Click(User.Find<TextBlock>(Tree.GetContainerFromItem(Browser.CardGroups[0])));
-            User.Click(Browser.BtnNew);
-            User.Pick(User.Find<ListBox>(User.OpenPopups.Last().Child), Locale.Card_Set);
-            CardSet set = Browser.CardGroups[0].CardSets.Last();
-            User.Click(User.Find<TextBlock>(Tree.GetContainerFromItem(set)));
+            CardSet set = NewSet();
+            User.Click(NameText(set));
             Pump();
             for (int i = 0; i < cards; i++)
             {

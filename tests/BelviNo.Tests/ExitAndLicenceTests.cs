@@ -24,8 +24,7 @@ namespace BelviNo.Tests
             Assert.True(closed);
             Assert.Empty(User.OpenWindows);
 
-            User.Click(Browser.BtnNew);
-            User.Pick(User.Find<System.Windows.Controls.ListBox>(User.OpenPopups.Last().Child), Locale.Card_Group);
+            PickNew(Locale.Card_Group);
             User.Click(bar.BtnCloseApp);
             Assert.False(closed);
             User.Click(User.Window<ExitSaveConfirmation>().CancelButton);

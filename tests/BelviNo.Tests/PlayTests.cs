@@ -197,7 +197,5 @@ namespace BelviNo.Tests
 
         private static string Shown(PlayControl play) =>
             string.Concat(User.Find<RichTextBox>(play.CardView).Blocks.OfType<Paragraph>().SelectMany(p => p.Inlines.OfType<Run>()).Select(r => r.Text));
-
-        private TextBlock NameText(object item) => User.Find<TextBlock>(Tree.GetContainerFromItem(item));
     }
 }

@@ -123,15 +123,7 @@ namespace BelviNo.Tests
 
         private void Import(string name, params string[] lines)
         {
-            if (!Browser.CardGroups.Any())
-            {
-                User.Click(Browser.BtnNew);
-                User.Pick(User.Find<ListBox>(User.OpenPopups.Last().Child), Locale.Card_Group);
-            }
-            User.Click(User.Find<TextBlock>(Tree.GetContainerFromItem(Browser.CardGroups[0])));
-            User.Click(Browser.BtnNew);
-            User.Pick(User.Find<ListBox>(User.OpenPopups.Last().Child), Locale.Card_Set);
-            Browser.CardGroups[0].CardSets.Last().Name = name;
+            NewSet().Name = name;
             string file = Path.Combine(Home, "cards.txt");
             File.WriteAllLines(file, lines.Append(""));
             User.PickFile = file;

@@ -139,10 +139,13 @@ namespace BelviNo.Tests
             string file = Path.Combine(Home, "cards.txt");
             File.WriteAllLines(file, new[] { "q: 2+2", "a: 4", "four", "#LEVEL 1", "q: capital of France", "Paris", "#LEVEL 2", "" });
             User.PickFile = file;
+            int closes = 0;
+            Application.Current.MainWindow.Closing += (s, e) => closes++;
             User.Click(Browser.BtnImport);
 
             Assert.Equal(Locale.Exported_Flash_Card_files__whose_name_ends_in_txt, User.LastFilter);
             Assert.Equal(Locale.Done__Close, User.Messages.Last());
+            Assert.Equal(1, closes);
             var cards = set.StorageElement.Elements(CardSet.CardTag).ToList();
             Assert.Equal(2, cards.Count);
             Assert.Equal("2+2", Storage.GetCardFaceText(cards[0], true).Single());
@@ -178,7 +181,7 @@ namespace BelviNo.Tests
         private ListBox ClickNew()
         {
             User.Click(Browser.BtnNew);
-            return User.Find<ListBox>(User.OpenPopups.Last().Child);
+            return Menu();
         }
 
         private static void Pick(ListBox menu, string item) => User.Pick(menu, item);
@@ -192,7 +195,5 @@ namespace BelviNo.Tests
         }
 
         private TextBox NameBox(object item) => User.Find<TextBox>(Tree.GetContainerFromItem(item));
-
-        private TextBlock NameText(object item) => User.Find<TextBlock>(Tree.GetContainerFromItem(item));
     }
 }
