@@ -278,7 +278,7 @@ namespace System.Windows.Controls
             base.OnPropertyChanged(e);
             if (e.Property == SourceProperty && e.NewValue is BitmapImage b)
                 b.WhenLoaded(() => ImageOpened?.Invoke(this, new RoutedEventArgs { OriginalSource = this }),
-                    ex => ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs { OriginalSource = this, ErrorException = ex }));
+                    () => ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs { OriginalSource = this }));
         }
     }
 

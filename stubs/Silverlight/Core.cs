@@ -261,10 +261,7 @@ namespace System.Windows
 
     public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
 
-    public class ExceptionRoutedEventArgs : RoutedEventArgs
-    {
-        public Exception ErrorException { get; internal set; }
-    }
+    public class ExceptionRoutedEventArgs : RoutedEventArgs { }
 
     public class SizeChangedEventArgs : RoutedEventArgs
     {

@@ -159,9 +159,8 @@ namespace System.Windows.Controls
 
     public class SelectionChangedEventArgs : RoutedEventArgs
     {
-        public SelectionChangedEventArgs(IList removedItems, IList addedItems) { RemovedItems = removedItems; AddedItems = addedItems; }
+        public SelectionChangedEventArgs(IList addedItems) { AddedItems = addedItems; }
         public IList AddedItems { get; }
-        public IList RemovedItems { get; }
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -234,7 +233,7 @@ namespace System.Windows.Controls.Primitives
         private void Raise(List<object> removed, List<object> added)
         {
             if (removed.Count == 0 && added.Count == 0) return;
-            OnSelectionChanged(new SelectionChangedEventArgs(removed, added) { OriginalSource = this });
+            OnSelectionChanged(new SelectionChangedEventArgs(added) { OriginalSource = this });
         }
 
         internal virtual void OnSelectionChanged(SelectionChangedEventArgs e) => SelectionChanged?.Invoke(this, e);

@@ -170,11 +170,8 @@ namespace System.Windows.Media.Imaging
                 : Task.FromException<byte[]>(new Exception("AG_E_NETWORK_ERROR"));
         }
 
-        public event EventHandler<RoutedEventArgs> ImageOpened;
-        public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
-
-        // A URL image is fetched; when it is read, ImageOpened or ImageFailed is raised on the UI thread.
-        internal void WhenLoaded(Action opened, Action<Exception> failed)
+        // A URL image is fetched; once it is read, the image that shows it is told on the UI thread.
+        internal void WhenLoaded(Action opened, Action failed)
         {
             if (download == null) return;
             download.ContinueWith(t => System.Windows.Threading.Dispatcher.Current.BeginInvoke(() =>
@@ -182,8 +179,8 @@ namespace System.Windows.Media.Imaging
                 Exception error = t.Exception?.GetBaseException();
                 if (error == null)
                     try { ReadSize(t.Result); } catch (Exception e) { error = e; }
-                if (error == null) { ImageOpened?.Invoke(this, new RoutedEventArgs()); opened(); }
-                else { ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs { ErrorException = error }); failed(error); }
+                if (error == null) opened();
+                else failed();
             }));
         }
     }
