@@ -50,6 +50,8 @@ namespace BelviNo {
 		
 		internal System.Windows.Controls.Button BtnMoveCard;
 		
+		internal System.Windows.Controls.Button BtnAddCard;
+		
 		internal System.Windows.Controls.HeaderedContentControl GroupFont;
 		
 		internal System.Windows.Controls.ComboBox CBoxFonts;
@@ -126,6 +128,7 @@ namespace BelviNo {
 			this.BtnMoveCardUp = ((System.Windows.Controls.Button)(this.FindName("BtnMoveCardUp")));
 			this.BtnMoveCardDown = ((System.Windows.Controls.Button)(this.FindName("BtnMoveCardDown")));
 			this.BtnMoveCard = ((System.Windows.Controls.Button)(this.FindName("BtnMoveCard")));
+			this.BtnAddCard = ((System.Windows.Controls.Button)(this.FindName("BtnAddCard")));
 			this.GroupFont = ((System.Windows.Controls.HeaderedContentControl)(this.FindName("GroupFont")));
 			this.CBoxFonts = ((System.Windows.Controls.ComboBox)(this.FindName("CBoxFonts")));
 			this.cmbFontSizes = ((System.Windows.Controls.ComboBox)(this.FindName("cmbFontSizes")));

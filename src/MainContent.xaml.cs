@@ -73,7 +73,8 @@ namespace BelviNo
 
         private void UserControl_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Delete)
+            // Delete typed in a text box edits its text and leaves the cards alone.
+            if (e.Key == Key.Delete && !(e.OriginalSource is TextBox || e.OriginalSource is RichTextBox))
             {
                 (Resources["CommandDeleteCard"] as DeleteCardCommand).Execute(ThumbnailList.ListBoxCardThumbnails.SelectedItems);
             }
@@ -381,6 +382,9 @@ namespace BelviNo
 
             CardSetPlaceholder.Visibility = m_cardSet != null ? Visibility.Collapsed : Visibility.Visible;
             CardEditPanel.Visibility = m_cardSet != null ? Visibility.Visible : Visibility.Collapsed;
+            // An open set without cards shows the placeholder, since no selection change will.
+            if (mocards != null && mocards.Count == 0)
+                UpdateCardSelection();
             UpdateLoadedCardSetPath(m_cardSet);
         }
 
@@ -1189,6 +1193,11 @@ namespace BelviNo
                     UpdateCardIndices();
                 }
             }
+        }
+
+        private void BtnAddCard_Click(object sender, RoutedEventArgs e)
+        {
+            AddCard();
         }
 
         private void BtnMoveCardDown_Click(object sender, RoutedEventArgs e)

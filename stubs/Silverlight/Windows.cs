@@ -221,7 +221,20 @@ namespace Headless
         private static MouseButtonEventArgs At(UIElement e, Point p) =>
             new MouseButtonEventArgs { position = new Point(e.RootOffset().X + p.X, e.RootOffset().Y + p.Y) };
 
-        public static void Press(UIElement element, Point at = default) => UIElement.Raise(element, "MouseLeftButtonDown", At(element, at));
+        // No user can click what the screen does not show: an element collapsed itself or through
+        // an ancestor is refused.
+        private static void Shown(UIElement element)
+        {
+            for (UIElement e = element; e != null; e = e.parent)
+                if (e.Visibility == Visibility.Collapsed)
+                    throw new InvalidOperationException("The element is not visible, so it cannot be clicked.");
+        }
+
+        public static void Press(UIElement element, Point at = default)
+        {
+            Shown(element);
+            UIElement.Raise(element, "MouseLeftButtonDown", At(element, at));
+        }
 
         public static void Move(UIElement element, Point at)
         {
@@ -240,6 +253,7 @@ namespace Headless
         // click from the keyboard's point of view, so a button without a visual tree is clickable.
         public static void Click(UIElement element, ModifierKeys modifiers = ModifierKeys.None)
         {
+            Shown(element);
             Keyboard.held = modifiers;
             try
             {

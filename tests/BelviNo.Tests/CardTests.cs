@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,22 +14,53 @@ namespace BelviNo.Tests
         private ThumbnailListBox List => Thumbnails.ListBoxCardThumbnails;
 
         [Fact]
-        public void AddAppendsAndSelectsUntilTheTrialLimit()
+        public void PlaceholderMakesTheFirstCardAndAddCardTheNextOnesInOrder()
         {
-            CardSet set = OpenSet(0);
-            User.Click(User.Find<TextBlock>(Main.CardViewPlaceholder));
-            Main.AddCard();
+            CardSet set = NewSet();
+            User.Click(NameText(set));
             Pump();
-            Assert.Equal(2, set.Cards.Count);
-            Assert.Same(set.Cards[1], Thumbnails.SelectedCard);
+            User.Click(User.Find<TextBlock>(Main.CardViewPlaceholder));
+            User.Click(Main.BtnAddCard);
+            User.Click(Main.BtnAddCard);
+            Pump();
+            Assert.Same(set.Cards[2], Thumbnails.SelectedCard);
             Assert.Equal(Visibility.Visible, Main.CardView.Visibility);
+            for (int i = 0; i < 3; i++)
+            {
+                User.Pick(List, set.Cards[i]);
+                User.Type(InsertTextBox(), "text " + i);
+            }
+            User.Click(Browser.BtnSave);
+            string stored = File.ReadAllText(StudiesPath(Storage.StorageFile));
+            Assert.True(stored.IndexOf("text 0") < stored.IndexOf("text 1") && stored.IndexOf("text 1") < stored.IndexOf("text 2"));
+            Assert.Equal(3, Storage.Load().Single().CardSets.Single().Cards.Count);
+        }
 
-            CardSet other = OpenSet(0);
-            for (int i = 0; i < 38; i++)
-                other.AddCard();
-            Main.AddCard();
+        [Fact]
+        public void AddCardPastTheTrialLimitOfFortyOpensTheTrialWindow()
+        {
+            CardSet set = NewSet();
+            string file = Path.Combine(Home, "cards.txt");
+            File.WriteAllLines(file, Enumerable.Range(0, 39).SelectMany(i => new[] { "q: " + i, "a", "#LEVEL 1" }).Append(""));
+            User.PickFile = file;
+            User.Click(Browser.BtnImport);
+            App = (App)Host.Start(() => new App());
+            User.Click(NameText(Browser.CardGroups[0].CardSets[0]));
+            User.Click(Main.BtnAddCard);
+            Assert.Null(User.Window<TrialMode>());
+            User.Click(Main.BtnAddCard);
             Assert.NotNull(User.Window<TrialMode>());
             Assert.Equal(40, Browser.TotalCardCount);
+        }
+
+        [Fact]
+        public void DeleteInATextBoxEditsTextAndOnTheCardListDeletesTheCard()
+        {
+            CardSet set = OpenSet(2);
+            User.Key(InsertTextBox(), Key.Delete);
+            Assert.Equal(2, set.Cards.Count);
+            User.Key(List, Key.Delete);
+            Assert.Equal("c0", Names(set));
         }
 
         [Fact]
@@ -38,18 +70,18 @@ namespace BelviNo.Tests
             User.Pick(List, set.Cards[1]);
             User.Pick(List, set.Cards[2], ModifierKeys.Control);
             User.Answer = MessageBoxResult.Cancel;
-            User.Key(Main, Key.Delete);
+            User.Key(List, Key.Delete);
             Assert.Equal("Are you sure you want to delete 2 selected cards?", User.Messages.Last());
             Assert.Equal(5, set.Cards.Count);
 
             User.Answer = MessageBoxResult.OK;
-            User.Key(Main, Key.Delete);
+            User.Key(List, Key.Delete);
             Pump();
             Assert.Equal("c0 c3 c4", Names(set));
             Assert.Equal("c3", Thumbnails.SelectedCard.Name);
             Assert.Equal("1 2 3", string.Join(" ", set.Cards.Select(c => c.Index)));
             User.Pick(List, set.Cards[2]);
-            User.Key(Main, Key.Delete);
+            User.Key(List, Key.Delete);
             Pump();
             Assert.Equal("c3", Thumbnails.SelectedCard.Name);
             var command = (DeleteCardCommand)Main.Resources["CommandDeleteCard"];
@@ -150,6 +182,14 @@ namespace BelviNo.Tests
             Assert.Equal(Visibility.Collapsed, Thumbnails.SpacedCardStats.Visibility);
         }
 
+        private RichTextBox InsertTextBox()
+        {
+            User.Click(Main.CardFrontPane);
+            User.Click(User.Find<Button>(Main.RibbonGroupInsert));
+            Pump();
+            return (RichTextBox)Main.DesignerFront.SelectedElement;
+        }
+
         private static string Names(CardSet set) => string.Join(" ", set.Cards.Select(c => c.Name));
 
         private string Stored()
@@ -167,7 +207,7 @@ namespace BelviNo.Tests
             Pump();
             for (int i = 0; i < cards; i++)
             {
-                Main.AddCard();
+                User.Click(Main.BtnAddCard);
                 set.Cards.Last().Name = "c" + i;
             }
             Pump();

@@ -107,8 +107,10 @@ namespace BelviNo.Tests
             CardGroup group = AddGroup();
             Pick(ClickNew(), Locale.Card_Set);
             CardSet set = group.CardSets.Single();
-            set.AddCard();
-            set.AddCard();
+            User.Click(NameText(set));
+            User.Click(Main.BtnAddCard);
+            User.Click(Main.BtnAddCard);
+            User.Click(NameText(group));
 
             User.Click(NameText(set));
             Pump();
