@@ -761,6 +761,19 @@ namespace BelviNo
             }
         }
 
+        private void FontStyleButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (m_prevSelectedCardFaceDesigner != null)
+            {
+                RichTextBox rtb = m_prevSelectedCardFaceDesigner.SelectedElement as RichTextBox;
+                if (rtb != null)
+                {
+                    RTBContextMenu.ToggleFormat(rtb, sender == btnBold ? 0 : sender == btnItalic ? 1 : 2);
+                    rtb.Focus();
+                }
+            }
+        }
+
         private void CBoxFontColors_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (m_prevSelectedCardFaceDesigner != null)

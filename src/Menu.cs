@@ -61,25 +61,31 @@ namespace BelviNo
         public RTBContextMenu(RichTextBox rtb)
         {
             ItemsSource = new[] { "Bold", "Italic", "Underline" };
-            Closed += delegate
+            Closed += delegate { ToggleFormat(rtb, SelectedIndex ?? -1); };
+        }
+
+        /// <summary>
+        /// Turns bold (0), italic (1) or underline (2) on for the selected text, or off where it is
+        /// already on. The font group's B, I and U buttons use it too.
+        /// </summary>
+        public static void ToggleFormat(RichTextBox rtb, int format)
+        {
+            var selection = rtb.Selection;
+            switch (format)
             {
-                var selection = rtb.Selection;
-                switch (SelectedIndex ?? -1)
-                {
-                    case 0:
-                        bool bold = FontWeights.Bold.Equals(selection.GetPropertyValue(System.Windows.Documents.Inline.FontWeightProperty));
-                        selection.ApplyPropertyValue(System.Windows.Documents.Inline.FontWeightProperty, bold ? FontWeights.Normal : FontWeights.Bold);
-                        break;
-                    case 1:
-                        bool italic = FontStyles.Italic.Equals(selection.GetPropertyValue(System.Windows.Documents.Inline.FontStyleProperty));
-                        selection.ApplyPropertyValue(System.Windows.Documents.Inline.FontStyleProperty, italic ? FontStyles.Normal : FontStyles.Italic);
-                        break;
-                    case 2:
-                        bool underline = selection.GetPropertyValue(System.Windows.Documents.Inline.TextDecorationsProperty) == TextDecorations.Underline;
-                        selection.ApplyPropertyValue(System.Windows.Documents.Inline.TextDecorationsProperty, underline ? null : TextDecorations.Underline);
-                        break;
-                }
-            };
+                case 0:
+                    bool bold = FontWeights.Bold.Equals(selection.GetPropertyValue(System.Windows.Documents.Inline.FontWeightProperty));
+                    selection.ApplyPropertyValue(System.Windows.Documents.Inline.FontWeightProperty, bold ? FontWeights.Normal : FontWeights.Bold);
+                    break;
+                case 1:
+                    bool italic = FontStyles.Italic.Equals(selection.GetPropertyValue(System.Windows.Documents.Inline.FontStyleProperty));
+                    selection.ApplyPropertyValue(System.Windows.Documents.Inline.FontStyleProperty, italic ? FontStyles.Normal : FontStyles.Italic);
+                    break;
+                case 2:
+                    bool underline = selection.GetPropertyValue(System.Windows.Documents.Inline.TextDecorationsProperty) == TextDecorations.Underline;
+                    selection.ApplyPropertyValue(System.Windows.Documents.Inline.TextDecorationsProperty, underline ? null : TextDecorations.Underline);
+                    break;
+            }
         }
     }
 }

@@ -58,6 +58,15 @@ namespace BelviNo.Tests
             return Browser.CardGroups[0].CardSets.Last();
         }
 
+        // A text box on the front face of the selected card, through the Insert group's first button.
+        protected RichTextBox InsertTextBox()
+        {
+            User.Click(Main.CardFrontPane);
+            User.Click(User.Find<Button>(Main.RibbonGroupInsert));
+            Pump();
+            return (RichTextBox)Main.DesignerFront.SelectedElement;
+        }
+
         public void Dispose()
         {
             Host.Pump();

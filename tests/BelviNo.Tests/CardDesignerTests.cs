@@ -89,6 +89,22 @@ namespace BelviNo.Tests
         }
 
         [Fact]
+        public void TheBoldItalicAndUnderlineTogglesFormatTheSelectedText()
+        {
+            OpenCard();
+            RichTextBox rtb = InsertTextBox();
+            User.Type(rtb, "word");
+            rtb.SelectAll();
+            User.Click(Main.btnBold);
+            User.Click(Main.btnItalic);
+            User.Click(Main.btnUnderline);
+            Run run = (Run)((Paragraph)rtb.Blocks.Single()).Inlines.Single();
+            Assert.Equal((FontWeights.Bold, FontStyles.Italic, TextDecorations.Underline), (run.FontWeight, run.FontStyle, run.TextDecorations));
+            User.Click(Main.btnUnderline);
+            Assert.Null(run.TextDecorations);
+        }
+
+        [Fact]
         public void PressingSelectsDraggingMovesCornersResizeAndTheAssetGroupFitsAndDeletes()
         {
             Card card = OpenCard();
@@ -246,14 +262,6 @@ namespace BelviNo.Tests
             User.Click(NameText(set));
             Pump();
             return set.Cards[0];
-        }
-
-        private RichTextBox InsertTextBox()
-        {
-            User.Click(Main.CardFrontPane);
-            User.Click(User.Find<Button>(Main.RibbonGroupInsert));
-            Pump();
-            return (RichTextBox)Main.DesignerFront.SelectedElement;
         }
 
         private ImageAsset UploadImage()
