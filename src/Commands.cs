@@ -97,6 +97,7 @@ namespace BelviNo
             if (CanExecute(parameter))
             {
                 ((ImageAsset)Element).FitToSize(Designer.CanvasSize);
+                Designer.UpdateSelectedElement();
                 Designer.BuildThumbnail();
             }
         }
