@@ -253,6 +253,12 @@ namespace BelviNo
                 new PropertyMetadata(null, OnCardFacePropertyChanged));
         }
 
+        public CardThumbnail()
+        {
+            Loaded += CardThumbnailLoaded;
+            Unloaded += CardThumbnailUnloaded;
+        }
+
         private void SetDisplay()
         {
             var canvasBorder = new Border();

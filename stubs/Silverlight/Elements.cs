@@ -128,6 +128,7 @@ namespace System.Windows
             IsLive = false;
             liveCount++;
             foreach (var c in VisualChildren.ToList()) if (c.IsLive) c.GoDead();
+            InvokeH("Unloaded", this, new RoutedEventArgs { OriginalSource = this });
         }
 
         internal virtual void OnGoingLive() { }
@@ -222,6 +223,7 @@ namespace System.Windows
         internal bool HasResources => resources != null;
 
         public event RoutedEventHandler Loaded { add => AddH("Loaded", value); remove => RemoveH("Loaded", value); }
+        public event RoutedEventHandler Unloaded { add => AddH("Unloaded", value); remove => RemoveH("Unloaded", value); }
         public event SizeChangedEventHandler SizeChanged { add => AddH("SizeChanged", value); remove => RemoveH("SizeChanged", value); }
 
         public object FindName(string name)
