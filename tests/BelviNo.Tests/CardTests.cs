@@ -130,6 +130,7 @@ namespace BelviNo.Tests
             Assert.Equal("c0 c0 c2|c1", Stored());
             Assert.Same(target, target.Cards[1].CardSet);
             Assert.Equal(2, target.Cards[1].Index);
+            Assert.Same(set, Tree.SelectedItem);
         }
 
         [Fact]
@@ -180,14 +181,6 @@ namespace BelviNo.Tests
             Assert.Equal("new", Thumbnails.SpacedCardStats.StatStatus.Text);
             Settings.Instance.PlayMode = true;
             Assert.Equal(Visibility.Collapsed, Thumbnails.SpacedCardStats.Visibility);
-        }
-
-        private RichTextBox InsertTextBox()
-        {
-            User.Click(Main.CardFrontPane);
-            User.Click(User.Find<Button>(Main.RibbonGroupInsert));
-            Pump();
-            return (RichTextBox)Main.DesignerFront.SelectedElement;
         }
 
         private static string Names(CardSet set) => string.Join(" ", set.Cards.Select(c => c.Name));
