@@ -1,6 +1,6 @@
 // Holders of the program's hidden strings. They are written only so the build links: no string is
-// decoded and none is put in plain text (see ../shared/DESIGN.md). av.ari returns an empty string;
-// LanguageSyntax and Identifiers give distinct opaque tokens.
+// decoded and none is put in plain text (see README.md, "What cannot work here"). av.ari returns an
+// empty string; LanguageSyntax and Identifiers give distinct opaque tokens.
 using System.Linq;
 
 namespace h
