@@ -409,10 +409,11 @@ namespace BelviNo
 		public void Unload()
 		{
 			// Listeners are told no set is selected before the tree is emptied, so they drop their
-			// set before the groups go away.
+			// set before the groups go away. The tree then binds to an empty collection, which the
+			// walks over the groups read as no groups.
 			RaiseSelectedCardSetChanged(null, false);
-			TreeViewStorage.ItemsSource = null;
-			cardGroups = null;
+			cardGroups = new ObservableCollection<CardGroup>();
+			TreeViewStorage.ItemsSource = cardGroups;
 			ModifiedItemsContainer.Items.Clear();
 			Storage.IsDirty = false;
 		}

@@ -73,7 +73,7 @@ namespace BelviNo.Tests
             Assert.Null(User.Window<BackupRestore>());
             User.Pick(settings.lbPoints, point);
             User.Click(settings.btnRestore);
-            Assert.Null(Tree.ItemsSource);
+            Assert.Empty(Tree.Items);
             Pump();
             Assert.Equal(new[] { "Kept" }, Browser.CardGroups.Select(g => g.Name));
             Assert.True(File.Exists(StudiesPath(Storage.DataFolder, "a.png")));
@@ -95,7 +95,10 @@ namespace BelviNo.Tests
             Pump();
             File.Delete(StudiesPath(Storage.StorageFile));
             User.Click(Browser.btnUnload);
-            Assert.Null(Tree.ItemsSource);
+            Assert.Empty(Tree.Items);
+            User.Click(Browser.BtnDelete);
+            User.Click(Browser.btnPrint);
+            Assert.Null(User.Window<PrintProgress>());
             User.Click(Browser.btnLoadPackaged);
             Assert.Empty(Browser.CardGroups);
 
