@@ -274,7 +274,8 @@ namespace BelviNo
 			var reader = new StreamReader(fileStream);
 			string line = reader.ReadLine();
 			// The loop is a do-while, so the first line is checked even when the stream is already
-			// at its end after that single read.
+			// at its end after that single read; it ends once no line is left, so a question on
+			// the last line, read by the else branch, still makes a card.
 			do
 			{
 				if (line != null && line.StartsWith("q:"))
@@ -329,10 +330,9 @@ namespace BelviNo
 						}
 						catch
 						{
-							// A failed read sets the line to empty, not null, so the loop goes on
-							// and adds blank answer paragraphs until a later read succeeds or
-							// returns null.
-							line = string.Empty;
+							// A failed read ends the answer, and with it the import, since a
+							// failing stream would only fail again.
+							line = null;
 						}
 					}
 					xAsset = XElement.Parse(XamlMisc.XamlRootTag);
@@ -347,7 +347,7 @@ namespace BelviNo
 					line = reader.ReadLine();
 				}
 			}
-			while (!reader.EndOfStream);
+			while (line != null);
 			// Persists once after all cards are added, not per card.
 			Storage.Save();
 		}
