@@ -580,10 +580,11 @@ namespace BelviNo
         /// </summary>
         private void AddElementToDesigner(FrameworkElement element, CardFaceDesigner designer = null)
         {
-            // Without an explicit designer the active one is used. That requires a face to have
-            // been activated and a card to be selected.
+            // Without an explicit designer the active one is used, or the front one before any
+            // face has been activated; selecting the element then makes it the active one. That
+            // requires a card to be selected.
             if (designer == null)
-                designer = m_prevSelectedCardFaceDesigner;
+                designer = m_prevSelectedCardFaceDesigner ?? DesignerFront;
 
             designer.Add(element);
             designer.SelectedElement = element;

@@ -24,7 +24,10 @@ namespace BelviNo.Tests
             Assert.Same(Settings.Instance.CardFrontBackground, Stage(Main.DesignerFront).Background);
             Assert.Same(Settings.Instance.CardBackBackground, Stage(Main.DesignerBack).Background);
 
-            InsertTextBox();
+            // Before any pane is clicked, an inserted text box goes on the front face.
+            User.Click(User.Find<Button>(Main.RibbonGroupInsert));
+            Assert.IsType<RichTextBox>(card.FrontFace.Canvas.Children.Single());
+            Assert.Same(Main.DesignerFront, Main.CardFaceDesigner);
             User.Click(Main.CardBackFacePane);
             Assert.Same(Main.DesignerBack, Main.CardFaceDesigner);
             Assert.Null(Main.DesignerFront.SelectedElement);
