@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -98,9 +99,10 @@ namespace BelviNo
         private void FixParagraphs(RichTextBox rtb)
         {
             // Repeats until no run holds a line break, because each pass only splits what it found
-            // before changing the block list; text with no '\n' leaves the loop on the first pass.
+            // before changing the block list, and one run a paragraph; text with no '\n' leaves
+            // the loop on the first pass.
             while (true) {
-                Dictionary<Block, string[]> linesInBlocks = new Dictionary<Block, string[]>();
+                Dictionary<Block, Run> linesInBlocks = new Dictionary<Block, Run>();
                 foreach (Block b in rtb.Blocks) {
                     Paragraph p = b as Paragraph;
                     if (p == null) continue;
@@ -108,26 +110,37 @@ namespace BelviNo
                         Run r = o as Run;
                         if (r == null) continue;
                         string[] seps = SplitParagraphToLines(r.Text);
-                        // Add throws if one paragraph holds two runs that both contain line
-                        // breaks, since the same block becomes a key twice.
-                        if (seps.Length > 1)  linesInBlocks.Add(b, seps);
+                        // A paragraph's first run with line breaks is split on this pass, any
+                        // other on the next.
+                        if (seps.Length > 1 && !linesInBlocks.ContainsKey(b))  linesInBlocks.Add(b, r);
                     }
                 }
                 if (linesInBlocks.Keys.Count == 0) break;
                 foreach (Block b in linesInBlocks.Keys) {
-                    // Each new paragraph goes in right after the previous one, so "a\nb" in the
-                    // block at index 2 becomes paragraphs at 3 and 4, and the original is then
-                    // removed, leaving them at 2 and 3.
+                    // The run keeps its first line in its paragraph, and each further line goes in
+                    // a new paragraph right after the previous one, with the run's formatting; the
+                    // inlines after the run follow the last line. So "x" and "a\nb" in the block
+                    // at index 2 leave "xa" at 2 and put "b" at 3.
+                    Run split = linesInBlocks[b];
+                    string[] lines = SplitParagraphToLines(split.Text);
+                    List<Inline> after = ((Paragraph)b).Inlines.SkipWhile(o => o != split).Skip(1).ToList();
+                    split.Text = lines[0];
                     int n = rtb.Blocks.IndexOf(b);
-                    foreach (string s in linesInBlocks[b]) {
-                        Paragraph p = new Paragraph();
+                    Paragraph p = null;
+                    foreach (string s in lines.Skip(1)) {
+                        p = new Paragraph();
                         Run r = new Run();
                         if (s == "") r.Text = "";
                         else r.Text = s;
+                        foreach (DependencyProperty dp in new[] { Run.FontFamilyProperty, Run.FontSizeProperty, Run.ForegroundProperty, Run.FontWeightProperty, Run.FontStyleProperty, Run.TextDecorationsProperty })
+                            if (split.ReadLocalValue(dp) != DependencyProperty.UnsetValue) r.SetValue(dp, split.ReadLocalValue(dp));
                         p.Inlines.Add(r);
                         rtb.Blocks.Insert(++n, p);
                     }
-                    rtb.Blocks.Remove(b);
+                    foreach (Inline o in after) {
+                        ((Paragraph)b).Inlines.Remove(o);
+                        p.Inlines.Add(o);
+                    }
                 }
             }
         }

@@ -46,6 +46,16 @@ namespace BelviNo.Tests
             Assert.NotNull(card.FrontFace.Thumbnail);
             Assert.True(card.FrontFace.IsDirty && card.IsDirty);
 
+            // A break typed after the bold "w" of "two" splits that run; the runs around it stay,
+            // and the new line keeps its formatting.
+            rtb.Selection.Select(rtb.ContentStart.GetPositionAtOffset(5, LogicalDirection.Forward), rtb.ContentStart.GetPositionAtOffset(6, LogicalDirection.Forward));
+            User.Click(Main.btnBold);
+            rtb.Selection.Select(rtb.Selection.End, rtb.Selection.End);
+            User.Type(rtb, "\nx");
+            var lines = rtb.Blocks.Cast<Paragraph>().Select(p => p.Inlines.Cast<Run>().ToList()).ToList();
+            Assert.Equal(new[] { "one", "tw", "xo" }, lines.Select(l => string.Concat(l.Select(r => r.Text))));
+            Assert.Equal(new[] { "w", "x" }, lines.SelectMany(l => l).Where(r => r.FontWeight == FontWeights.Bold).Select(r => r.Text));
+
             User.RightClick(rtb);
             Assert.Equal(new[] { "Bold", "Italic", "Underline" }, Menu().ItemsSource.Cast<string>());
         }
