@@ -22,7 +22,7 @@ namespace BelviNo
                 if (!AcceptFile(file.Extension))
                     continue;
 
-                file.OpenRead();
+                file.OpenRead().Dispose();
             }
         }
 

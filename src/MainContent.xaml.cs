@@ -437,9 +437,11 @@ namespace BelviNo
             foreach (FileInfo file in files)
             {
                 if (IsImageExtension(file.Extension))
-                    ImportImage(file.OpenRead(), designer);
+                    using (Stream stream = file.OpenRead())
+                        ImportImage(stream, designer);
                 else if (IsMediaExtension(file.Extension))
-                    ImportMedia(file.OpenRead(), designer);
+                    using (Stream stream = file.OpenRead())
+                        ImportMedia(stream, designer);
             }
         }
 
@@ -641,9 +643,11 @@ namespace BelviNo
 
         public void OnInsertMediaFromFile()
         {
-            FileStream stream = BrowseForFile("Media Files|*.wmv;*.mp3;*.mp4");
-            if (stream != null)
-                ImportMedia(stream);
+            using (FileStream stream = BrowseForFile("Media Files|*.wmv;*.mp3;*.mp4"))
+            {
+                if (stream != null)
+                    ImportMedia(stream);
+            }
         }
 
         public void OnInsertMediaFromUrl()
@@ -657,8 +661,7 @@ namespace BelviNo
 
         public void OnInsertImageFromFile()
         {
-            // The stream is disposed after the import. The media path, by contrast, passes its
-            // stream on without a using block.
+            // The stream is disposed after the import, as on the media path.
             using (FileStream stream = BrowseForFile("Image Files|*.jpg;*.jpeg;*.png"))
             {
                 if (stream != null)
