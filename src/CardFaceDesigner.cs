@@ -308,7 +308,11 @@ namespace BelviNo
             base.MouseLeftButtonDown += new MouseButtonEventHandler(StageMouseDown);
 
             if (Canvas != null)
+            {
                 stage.Children.Add(Canvas);
+                foreach (FrameworkElement elem in Canvas.Children)
+                    controller.Add(elem);
+            }
 
             Binding b = new Binding();
             b.Source = Settings.Instance;

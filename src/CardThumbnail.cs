@@ -160,9 +160,11 @@ namespace BelviNo
             // Removes any earlier staging canvas first, so only one canvas per thumbnail sits in
             // the staging area and a stale Loaded handler never fires for it.
             DetachCanvas();
+            // A cleared CardFace leaves nothing staged.
+            if (CardFace == null)
+                return;
 
-            // A blank bitmap is shown until the staged canvas loads and can be rendered; CardFace
-            // must be non-null here.
+            // A blank bitmap is shown until the staged canvas loads and can be rendered.
             CardFace.Thumbnail = CreateBlankThumbnail();
             SetDisplay();
 

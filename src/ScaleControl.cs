@@ -9,6 +9,11 @@ namespace BelviNo
     /// </summary>
     public class ScaleControl : ContentControl
     {
+        public ScaleControl()
+        {
+            Loaded += PaneViewLoaded;
+        }
+
         private void PaneViewLoaded(object sender, RoutedEventArgs e)
         {
             // Walks up the visual tree until it reaches the enclosing PaneView; the first parent

@@ -74,6 +74,7 @@ namespace BelviNo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e)
 		{
+			base.OnSelectedItemChanged(e);
 		}
 
 		/// <summary>
@@ -136,7 +137,10 @@ namespace BelviNo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EndEdit(TextBox textEditor, bool acceptChanges = true)
 		{
-			(textEditor.GetBindingExpression(TextBox.TextProperty).DataItem as EditingBase).IsEditing = false;
+			// Entries that are not EditingBase items have no editing state to clear, as in BeginEdit.
+			EditingBase item = textEditor.GetBindingExpression(TextBox.TextProperty).DataItem as EditingBase;
+			if (item != null)
+				item.IsEditing = false;
 			// Accepting pushes the box's text to the bound item. Cancelling puts the saved text
 			// back into the box without updating the source.
 			if (acceptChanges)
