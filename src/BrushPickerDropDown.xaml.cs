@@ -177,7 +177,8 @@ namespace BelviNo
                     customBrush = brushes.Cast<Brush>().Where(ci => ci is SolidColorBrush && (ci as SolidColorBrush).Color == scb.Color).FirstOrDefault();
                 }
 
-                if (customBrush == null)
+                // No brush selects no item and leaves the custom slot as it is.
+                if (customBrush == null && newBrush != null)
                 {
                     if (brush != null)
                     {

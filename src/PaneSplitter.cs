@@ -89,8 +89,9 @@ namespace BelviNo
         void paneView1_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             // Resizing the upper pane by hand leaves show-all mode, which unchecks the box and
-            // brings back both panes.
-            if (btnShowAll.IsChecked ?? false) btnShowAll.IsChecked = false;
+            // brings back both panes. Only a shrink counts: collapsing row 2 for show-all
+            // enlarges the upper pane.
+            if ((btnShowAll.IsChecked ?? false) && e.NewSize.Height < e.PreviousSize.Height) btnShowAll.IsChecked = false;
         }
 
         private void btnShowAll_Unchecked(object sender, RoutedEventArgs e)

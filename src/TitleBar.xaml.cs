@@ -49,14 +49,18 @@ namespace BelviNo
 
           TimeSpan? Diff = Now - LastClick;
 
-          // Two presses within 700 ms count as a double click and toggle maximise; the pending
-          // click is cleared either way so a third press starts a new pair.
+          // Two presses within 700 ms count as a double click and toggle maximise, and the pending
+          // click is cleared so a third press starts a new pair; a later press starts a new pair
+          // itself.
           if (Diff <= TimeSpan.FromMilliseconds(700))
             {
               BtnMaxRestore_Click(null, null);
+              LastClick = null;
             }
-
-          LastClick = null;
+          else
+            {
+              LastClick = Now;
+            }
         }
       else
         {
