@@ -10,7 +10,6 @@ namespace BelviNo {
             InitializeComponent();
             CreateMainContent();
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
         public void InitializeComponent() {
             if (contentLoaded) {
@@ -18,22 +17,19 @@ namespace BelviNo {
             }
             contentLoaded = true;
             System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/MainPage.xaml", System.UriKind.Relative));
-            LayoutRoot = (System.Windows.Controls.Grid)(object)base.FindName("LayoutRoot");
-            this.TitleBar = (TitleBar)(object)base.FindName("TitleBar");
-            MainContainer = (System.Windows.Controls.Grid)(object)base.FindName("MainContainer");
-            ResizeHandle = (System.Windows.Shapes.Path)(object)base.FindName("ResizeHandle");
+            LayoutRoot = (System.Windows.Controls.Grid)base.FindName("LayoutRoot");
+            this.TitleBar = (TitleBar)base.FindName("TitleBar");
+            MainContainer = (System.Windows.Controls.Grid)base.FindName("MainContainer");
+            ResizeHandle = (System.Windows.Shapes.Path)base.FindName("ResizeHandle");
         }
         public MainContent MainContent {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
                 return mainContent;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set {
                 mainContent = value;
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ResizeWindowFromBottom(object sender, System.Windows.Input.MouseButtonEventArgs e) {
             // DragResize only works out of browser with elevated trust; in the browser or without
             // elevation the press is ignored rather than letting the call fail.
@@ -45,10 +41,9 @@ namespace BelviNo {
         /// MainContent must exist before it is added to MainContainer, so the property is set
         /// first.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void CreateMainContent() {
             this.MainContent = new MainContent();
-            ((System.Windows.PresentationFrameworkCollection<System.Windows.UIElement>)((System.Windows.Controls.Panel)MainContainer).Children).Add((System.Windows.UIElement)this.MainContent);
+            MainContainer.Children.Add(this.MainContent);
         }
     }
     public class LinkedImagesCheck : System.Windows.Controls.ChildWindow {
@@ -61,7 +56,6 @@ namespace BelviNo {
         public LinkedImagesCheck() {
             InitializeComponent();
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
         public void InitializeComponent() {
             if (contentLoaded) {
@@ -69,27 +63,24 @@ namespace BelviNo {
             }
             contentLoaded = true;
             System.Windows.Application.LoadComponent(this, new System.Uri("/BelviNo;component/LinkedImagesCheck.xaml", System.UriKind.Relative));
-            LayoutRoot = (System.Windows.Controls.Grid)(object)base.FindName("LayoutRoot");
-            chkCheckLinkedImages = (System.Windows.Controls.CheckBox)(object)base.FindName("chkCheckLinkedImages");
-            YesButton = (System.Windows.Controls.Button)(object)base.FindName("YesButton");
-            NoButton = (System.Windows.Controls.Button)(object)base.FindName("NoButton");
-            CancelButton = (System.Windows.Controls.Button)(object)base.FindName("CancelButton");
+            LayoutRoot = (System.Windows.Controls.Grid)base.FindName("LayoutRoot");
+            chkCheckLinkedImages = (System.Windows.Controls.CheckBox)base.FindName("chkCheckLinkedImages");
+            YesButton = (System.Windows.Controls.Button)base.FindName("YesButton");
+            NoButton = (System.Windows.Controls.Button)base.FindName("NoButton");
+            CancelButton = (System.Windows.Controls.Button)base.FindName("CancelButton");
         }
         /// <summary>
         /// Shows the dialog only when the setting is on and at least one linked image is still
         /// unloaded; otherwise it returns without showing anything.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void Check() {
             if (!Settings.Instance.CheckLinkedImages) return;
             if (Storage.UnloadedLinkedImageAssets.Count <= 0) return;
             new LinkedImagesCheck().Show();
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void CancelButton_Click(object sender, System.Windows.RoutedEventArgs e) {
             DialogResult = false;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void YesButton_Click(object sender, System.Windows.RoutedEventArgs e) {
             // IsChecked is a nullable bool, so .Value throws if the box is ever left in the
             // indeterminate state; the checkbox is assumed two-state.
@@ -100,7 +91,6 @@ namespace BelviNo {
             new LinkedImagesWindow().LoadLinkedImages();
             DialogResult = true;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void NoButton_Click(object sender, System.Windows.RoutedEventArgs e) {
             // The No answer still saves the checkbox, so unticking it here stops Check from
             // showing the dialog on later runs.

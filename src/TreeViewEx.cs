@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -30,7 +29,6 @@ namespace BelviNo
 		/// <summary>
 		/// Checks if control key is currently being pressed.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool IsControlPressed()
 		{
 			return KeyboardTools.IsKeyDown(ModifierKeys.Control);
@@ -41,9 +39,7 @@ namespace BelviNo
 		/// </summary>
 		public new object SelectedItem
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return base.SelectedItem; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				// If no container exists for the item, the selection is left unchanged.
@@ -64,14 +60,12 @@ namespace BelviNo
 		/// </summary>
 		public IList SelectedItems
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return this.selectedItems; }
 		}
 
 		/// <summary>
 		/// OnSelectedItemChanged event.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e)
 		{
 			base.OnSelectedItemChanged(e);
@@ -80,7 +74,6 @@ namespace BelviNo
 		/// <summary>
 		/// OnKeyUp event.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnKeyUp(KeyEventArgs e)
 		{
 			base.OnKeyUp(e);
@@ -94,7 +87,6 @@ namespace BelviNo
 		/// <summary>
 		/// Begins editing an item.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginEdit()
 		{
 			// Entries that are not EditingBase items still get their text box wired up if one is
@@ -134,7 +126,6 @@ namespace BelviNo
 		/// <param name="acceptChanges">
 		/// Whether or not the changes should be accepted.
 		/// </param>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EndEdit(TextBox textEditor, bool acceptChanges = true)
 		{
 			// Entries that are not EditingBase items have no editing state to clear, as in BeginEdit.
@@ -160,7 +151,6 @@ namespace BelviNo
 		/// <summary>
 		/// OnKeyUp event for the NodeTextBox.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnKeyUp(object sender, KeyEventArgs e)
 		{
 			// Keys other than Escape and Enter are ignored, so typing continues the edit.
@@ -177,7 +167,6 @@ namespace BelviNo
 		/// <summary>
 		/// LostFocus event for the NodeTextBox.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnLostFocus(object sender, RoutedEventArgs e)
 		{
 			// Leaving the box counts as accepting the edit.

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.IO.IsolatedStorage;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Media;
@@ -11,7 +10,6 @@ namespace BelviNo
 {
     public static class EncryptionUtility
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Encrypt(Stream unencryptedStream, string password, Stream encryptedStream)
         {
             byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
@@ -50,7 +48,6 @@ namespace BelviNo
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Stream Decrypt(Stream encryptedStream, string password)
         {
             byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
@@ -96,7 +93,6 @@ namespace BelviNo
     {
         #region Singleton
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static Settings()
         {
             instance = new Settings();
@@ -105,7 +101,6 @@ namespace BelviNo
         private static Settings instance;
         public static Settings Instance
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return instance;
@@ -116,7 +111,6 @@ namespace BelviNo
 
         #region Brush
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static T GetValue<T>(string key, T defaultValue)
         {
             object val = defaultValue;
@@ -142,9 +136,7 @@ namespace BelviNo
         private Brush cardFrontBackground;
         public Brush CardFrontBackground
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return cardFrontBackground; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (cardFrontBackground != value)
@@ -158,13 +150,11 @@ namespace BelviNo
         private Brush cardBackBackground;
         public Brush CardBackBackground
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return cardBackBackground;
 
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (cardBackBackground != value)
@@ -178,9 +168,7 @@ namespace BelviNo
         private int advanceDelay;
         public int AdvanceDelay
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return advanceDelay; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (advanceDelay != value)
@@ -194,9 +182,7 @@ namespace BelviNo
         private bool playMode;
         public bool PlayMode
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return playMode; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (playMode != value)
@@ -210,11 +196,9 @@ namespace BelviNo
         private bool autoPrompt;
         public bool AutoPrompt
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 return autoPrompt;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (autoPrompt != value)
@@ -228,11 +212,9 @@ namespace BelviNo
         private bool checkLinkedImages;
         public bool CheckLinkedImages
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 return checkLinkedImages;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (checkLinkedImages != value)
@@ -247,14 +229,12 @@ namespace BelviNo
 
         #region Persistence
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reset()
         {
             CardFrontBackground = ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208));
             CardBackBackground = ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reload()
         {
             CardFrontBackground = GetValue(LanguageSyntax.StringLengths[26], ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208)));
@@ -265,7 +245,6 @@ namespace BelviNo
             CheckLinkedImages = GetValue(LanguageSyntax.StringLengths[31], true);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Save()
         {
             try
@@ -284,21 +263,18 @@ namespace BelviNo
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string PersistAsString(Brush b)
         {
             LinearGradientBrush l = (LinearGradientBrush)b;
             return string.Format(LanguageSyntax.StringLengths[38], l.GradientStops[0].Color.ToString(), l.GradientStops[1].Color.ToString());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static Brush ToBrush(string s)
         {
             var strColors = s.Split(',');
             return ComputeShellColorBrush(ToColor(strColors[0]), ToColor(strColors[1]));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static LinearGradientBrush ComputeShellColorBrush(Color lowerColor, Color upperColor)
         {
             LinearGradientBrush brush = new LinearGradientBrush();
@@ -309,7 +285,6 @@ namespace BelviNo
             return brush;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Color ToColor(string s)
         {
             byte a = 0, r = 0, g = 0, b = 0;
@@ -338,7 +313,6 @@ namespace BelviNo
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void OnPropertyChanged(string propertyName)
         {
             if (PropertyChanged != null)
