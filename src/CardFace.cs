@@ -1,7 +1,6 @@
 using h;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml.Linq;
@@ -15,9 +14,9 @@ namespace BelviNo
 	{
 		#region Fields
 		/// <summary>
-		/// The XML serialization for this face.
+		/// The XML serialization of the card that this face belongs to.
 		/// </summary>
-		private readonly XElement cardFaceElement;
+		private readonly XElement cardElement;
 
 		/// <summary>
 		/// Storage for the Thumbnail property.
@@ -35,11 +34,6 @@ namespace BelviNo
 		private bool isDirty = false;
 
 		/// <summary>
-		/// Event for the INotifyPropertyChanged interface.
-		/// </summary>
-		private PropertyChangedEventHandler propertyChanged;
-
-		/// <summary>
 		/// Stores whether or not this is the front face of the card.
 		/// </summary>
 		private bool isFront;
@@ -49,16 +43,7 @@ namespace BelviNo
 		/// <summary>
 		/// Event raised when a property is changed on a component.
 		/// </summary>
-		public event PropertyChangedEventHandler PropertyChanged
-		{
-			// Synchronized accessors lock this instance, so handlers added or removed from
-			// different threads are combined one at a time.
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { this.propertyChanged += value; }
-
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { this.propertyChanged -= value; }
-		}
+		public event PropertyChangedEventHandler PropertyChanged;
 		#endregion
 
 		#region Constructors
@@ -69,7 +54,7 @@ namespace BelviNo
 		/// </summary>
 		public CardFace(XElement cardElement, bool isFront)
 		{
-			this.cardFaceElement = cardElement;
+			this.cardElement = cardElement;
 			this.IsFront = isFront;
 		}
 		#endregion
@@ -170,7 +155,7 @@ namespace BelviNo
 		public Canvas GetCanvas()
 		{
 			// Calling this directly does not replace the cached Canvas.
-			return Storage.LoadCardFace(this.cardFaceElement, this.IsFront);
+			return Storage.LoadCardFace(this.cardElement, this.IsFront);
 		}
 
 		/// <summary>
@@ -181,7 +166,7 @@ namespace BelviNo
 		/// </returns>
 		public List<string> GetCanvasText()
 		{
-			return Storage.GetCardFaceText(this.cardFaceElement, this.IsFront);
+			return Storage.GetCardFaceText(this.cardElement, this.IsFront);
 		}
 
 		/// <summary>
@@ -193,7 +178,7 @@ namespace BelviNo
 			// triggers a load.
 			if (this.isDirty)
 			{
-				Storage.SaveCardFace(this.cardFaceElement, this.canvas, this.IsFront);
+				Storage.SaveCardFace(this.cardElement, this.canvas, this.IsFront);
 			}
 		}
 
@@ -205,10 +190,10 @@ namespace BelviNo
 		/// </param>
 		private void OnPropertyChanged(string propertyName)
 		{
-			// With no subscribers the field is null and nothing is raised.
-			if (this.propertyChanged != null)
+			// With no subscribers the event is null and nothing is raised.
+			if (this.PropertyChanged != null)
 			{
-				this.propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+				this.PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
 			}
 		}
 		#endregion
