@@ -85,19 +85,19 @@ namespace BelviNo
 
 		private void DoRemove()
 		{
-			var q = GetSelectedItems();
+			var selectedItems = GetSelectedItems();
 
 			// Items are taken from a snapshot list and counted down, so removing groups from the
 			// tree does not disturb the walk. Example: 3 selected items are visited at indexes 0,
-			// 1, 2 as qi goes 3, 2, 1.
-			int qi = q.Count;
-			if (qi <= 0)
+			// 1, 2 as remaining goes 3, 2, 1.
+			int remaining = selectedItems.Count;
+			if (remaining <= 0)
 				return;
 			if (MessageBox.Show(Locale.Do_you_want_to_remove_all_selected_items_Q, Locale.Remove__Q, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
 			{
-				while (qi > 0)
+				while (remaining > 0)
 				{
-					object selectedItem = q[q.Count - qi];
+					object selectedItem = selectedItems[selectedItems.Count - remaining];
 					var cardGroup = selectedItem as CardGroup;
 					if (cardGroup != null)
 					{
@@ -114,7 +114,7 @@ namespace BelviNo
 							cardSet.CardGroup.RemoveCardSet(cardSet);
 					}
 
-					qi--;
+					remaining--;
 				}
 			}
 			TreeViewStorage.Focus();
@@ -291,16 +291,15 @@ namespace BelviNo
 										  BorderThickness = new Thickness(0)
 									  };
 					rtbQuestion.Background = new SolidColorBrush(Colors.Transparent);
-					var rtb = rtbQuestion;
 					var run = new Run
 							  {
 								  Text = line
 							  };
 					var paragraph = new Paragraph();
 					paragraph.Inlines.Add(run);
-					rtb.Blocks.Add(paragraph);
+					rtbQuestion.Blocks.Add(paragraph);
 					var xAsset = XElement.Parse(XamlMisc.XamlRootTag);
-					Storage.SaveTextAsset(xAsset, rtb);
+					Storage.SaveTextAsset(xAsset, rtbQuestion);
 					eFlashCard.Add(xAsset);
 
 					var rtbAnswer = new RichTextBox
@@ -308,7 +307,6 @@ namespace BelviNo
 										BorderThickness = new Thickness(0)
 									};
 					rtbAnswer.Background = new SolidColorBrush(Colors.Transparent);
-					rtb = rtbAnswer;
 					line = reader.ReadLine();
 					// This loop stops on a "#LEVEL " line without reading past it, so the outer
 					// loop's else branch reads the next line before the next question is looked
@@ -323,7 +321,7 @@ namespace BelviNo
 							  };
 						paragraph = new Paragraph();
 						paragraph.Inlines.Add(run);
-						rtb.Blocks.Add(paragraph);
+						rtbAnswer.Blocks.Add(paragraph);
 						try
 						{
 							line = reader.ReadLine();
@@ -336,7 +334,7 @@ namespace BelviNo
 						}
 					}
 					xAsset = XElement.Parse(XamlMisc.XamlRootTag);
-					Storage.SaveTextAsset(xAsset, rtb);
+					Storage.SaveTextAsset(xAsset, rtbAnswer);
 					eFlashCard.Add(xAsset);
 					// The card is attached to the set's storage element only after both question
 					// and answer assets are built, so a card is never added half-made.

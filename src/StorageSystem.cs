@@ -31,18 +31,18 @@ namespace BelviNo
 		public abstract bool RequestTotalSpace(long amount);
 
 		/// <summary>
-		/// Walks the tree depth first, handing each file's path to file. Child paths are built with
-		/// Path.Combine from the empty root, so they stay relative.
+		/// Walks the tree depth first, handing each file's path to fileAction. Child paths are built
+		/// with Path.Combine from the empty root, so they stay relative.
 		/// </summary>
-		public void DumpDirectory(Action<string> file, string path = "")
+		public void DumpDirectory(Action<string> fileAction, string path = "")
 		{
 			foreach (string fileName in this.GetFileNames(path))
 			{
-				file(Path.Combine(path, fileName));
+				fileAction(Path.Combine(path, fileName));
 			}
-			foreach (string path2 in this.GetDirectoryNames(path))
+			foreach (string directoryName in this.GetDirectoryNames(path))
 			{
-				this.DumpDirectory(file, Path.Combine(path, path2));
+				this.DumpDirectory(fileAction, Path.Combine(path, directoryName));
 			}
 		}
 
@@ -51,12 +51,11 @@ namespace BelviNo
 			// A missing source is skipped silently, and no destination file is created.
 			if (source.FileExists(srcPath))
 			{
-				FileStream fileStream = source.OpenFileForReading(srcPath);
-				using (fileStream)
+				using (FileStream inputStream = source.OpenFileForReading(srcPath))
 				{
-					using (FileStream fileStream2 = this.OpenFileForWriting(dstPath))
+					using (FileStream outputStream = this.OpenFileForWriting(dstPath))
 					{
-						StorageSystem.CopyStreams(fileStream, fileStream2);
+						StorageSystem.CopyStreams(inputStream, outputStream);
 					}
 				}
 			}

@@ -45,10 +45,10 @@ namespace BelviNo
         private string GetPath(string path)
         {
             // For example, "deck.xml" becomes Documents\Studies\deck.xml.
-            string metrorun = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            metrorun = Path.Combine(metrorun, "Studies");
-            metrorun = Path.Combine(metrorun, path);
-            return metrorun;
+            string fullPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            fullPath = Path.Combine(fullPath, "Studies");
+            fullPath = Path.Combine(fullPath, path);
+            return fullPath;
         }
 
         public override void DeleteFile(string path)
@@ -99,8 +99,8 @@ namespace BelviNo
             List<string> names = new List<string>();
             // A missing directory yields an empty list; names carry no folder part.
             if (DirectoryExists(path))
-                foreach (string i in Directory.EnumerateFiles(GetPath(path)))
-                    names.Add(Path.GetFileName(i));
+                foreach (string filePath in Directory.EnumerateFiles(GetPath(path)))
+                    names.Add(Path.GetFileName(filePath));
 
             return names;
         }
@@ -109,8 +109,8 @@ namespace BelviNo
         {
             List<string> names = new List<string>();
             if (DirectoryExists(path))
-                foreach (string i in Directory.EnumerateDirectories(GetPath(path)))
-                    names.Add(Path.GetFileName(i));
+                foreach (string directoryPath in Directory.EnumerateDirectories(GetPath(path)))
+                    names.Add(Path.GetFileName(directoryPath));
 
             return names;
         }
