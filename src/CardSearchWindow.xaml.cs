@@ -73,7 +73,7 @@ namespace BelviNo
         var re = new Regex( pattern, RegexOptions.IgnoreCase );
         if ( CaseSensitive.IsChecked == true )
           re = new Regex( pattern );
-        var vars = new SearchArgs
+        var searchArgs = new SearchArgs
         {
           Re = re,
           CardSets = new List<CardSet>(),
@@ -82,11 +82,11 @@ namespace BelviNo
         foreach ( CardGroup aCardGroup in App.Instance.MainContent.StorageBrowser.CardGroups )
           foreach ( CardSet aCardSet in aCardGroup.CardSets )
           {
-            vars.TotalCards += aCardSet.Cards.Count;
-            vars.CardSets.Add( aCardSet );
+            searchArgs.TotalCards += aCardSet.Cards.Count;
+            searchArgs.CardSets.Add( aCardSet );
           }
         SearchProgressBar.Minimum = 0;
-        SearchProgressBar.Maximum = vars.TotalCards;
+        SearchProgressBar.Maximum = searchArgs.TotalCards;
         SearchProgressBar.Value = 0;
         SearchProgress.Visibility = Visibility.Visible;
         SearchCancelled.Visibility = Visibility.Collapsed;
@@ -94,9 +94,9 @@ namespace BelviNo
         // Batch size that gives roughly one report per pixel of bar width, e.g. 5000 cards on a
         // 200-wide bar gives 26; the +1 keeps it at least 1 when there are fewer cards than
         // pixels.
-        vars.ReportProgressThreshold = vars.TotalCards / ( int ) SearchProgressBar.Width + 1;
+        searchArgs.ReportProgressThreshold = searchArgs.TotalCards / ( int ) SearchProgressBar.Width + 1;
 
-        _BackgroundWorker.RunWorkerAsync( vars );
+        _BackgroundWorker.RunWorkerAsync( searchArgs );
       }
       catch ( Exception e )
       {
@@ -119,7 +119,7 @@ namespace BelviNo
         SearchResult result = new SearchResult();
         result.CardGroup = args.CurrentCardSet.CardGroup;
         result.CardSet = args.CurrentCardSet;
-        DoWork( c, args.Re, result );
+        SearchCard( c, args.Re, result );
       }
       ResultCount.Text = _Result.Count.ToString();
       // Releases the worker waiting in DoWork; it must come after the batch is processed.
@@ -128,34 +128,30 @@ namespace BelviNo
 
     void _BackgroundWorker_RunWorkerCompleted( object sender, RunWorkerCompletedEventArgs e )
     {
-      while ( true )
+      if ( e.Cancelled )
       {
-        if ( e.Cancelled )
-        {
-          SearchProgress.Visibility = Visibility.Collapsed;
-          SearchCancelled.Visibility = Visibility.Visible;
-          _Result.Clear();
-          ResultCount.Text = _Result.Count.ToString();
-          break;
-        }
-
-        // DoWork stores an exception in Result instead of throwing it, so it is checked here;
-        // results found before the error are still shown.
-        Exception error = e.Result as Exception;
-        if ( error != null )
-          MessageBox.Show( error.Message );
-
         SearchProgress.Visibility = Visibility.Collapsed;
-        Results.ItemsSource = _Result;
+        SearchCancelled.Visibility = Visibility.Visible;
+        _Result.Clear();
         ResultCount.Text = _Result.Count.ToString();
-        if ( _Result.Count > 0 )
-        {
-          Results.SelectedItem =
-            _Result.First();
-          Results.UpdateLayout();
-          Results.ScrollIntoView( Results.SelectedItem, Results.Columns.First() );
-        }
-        break;
+        return;
+      }
+
+      // DoWork stores an exception in Result instead of throwing it, so it is checked here;
+      // results found before the error are still shown.
+      Exception error = e.Result as Exception;
+      if ( error != null )
+        MessageBox.Show( error.Message );
+
+      SearchProgress.Visibility = Visibility.Collapsed;
+      Results.ItemsSource = _Result;
+      ResultCount.Text = _Result.Count.ToString();
+      if ( _Result.Count > 0 )
+      {
+        Results.SelectedItem =
+          _Result.First();
+        Results.UpdateLayout();
+        Results.ScrollIntoView( Results.SelectedItem, Results.Columns.First() );
       }
     }
 
@@ -218,7 +214,7 @@ namespace BelviNo
       }
     }
 
-    void DoWork( Card aCard, Regex re, SearchResult parentResult )
+    void SearchCard( Card aCard, Regex re, SearchResult parentResult )
     {
       parentResult.Card = aCard;
       if ( ScopeFrontOnly.IsChecked == true || ScopeBothSides.IsChecked == true )
@@ -296,13 +292,9 @@ namespace BelviNo
 
     void Results_RowClicked( object sender, DataGridRowClickedArgs e )
     {
-      while ( true )
-      {
-        SearchResult sr = Results.SelectedItem as SearchResult;
-        if ( sr != null )
-          App.Instance.MainContent.StorageBrowser.SelectSearchResult( sr );
-        break;
-      }
+      SearchResult result = Results.SelectedItem as SearchResult;
+      if ( result != null )
+        App.Instance.MainContent.StorageBrowser.SelectSearchResult( result );
     }
 
     void Results_RowDoubleClick( object sender, DataGridRowClickedArgs e )
