@@ -44,7 +44,7 @@ namespace BelviNo
             finally
             {
                 if (aes != null)
-                    ((IDisposable)aes).Dispose();
+                    aes.Dispose();
             }
         }
 
@@ -84,7 +84,7 @@ namespace BelviNo
             finally
             {
                 if (aes != null)
-                    ((IDisposable)aes).Dispose();
+                    aes.Dispose();
             }
         }
     }
@@ -109,13 +109,13 @@ namespace BelviNo
 
         #endregion Singleton
 
-        #region Brush
+        #region Properties
 
         private static T GetValue<T>(string key, T defaultValue)
         {
             object val = defaultValue;
-            T standardValue = defaultValue;
-            if (standardValue is Brush)
+            T storedValue = defaultValue;
+            if (storedValue is Brush)
             {
                 string strValue = null;
                 if (IsolatedStorageSettings.ApplicationSettings.TryGetValue(key, out strValue))
@@ -127,8 +127,8 @@ namespace BelviNo
                     val = defaultValue;
                 }
             }
-            else if (IsolatedStorageSettings.ApplicationSettings.TryGetValue(key, out standardValue))
-                val = standardValue;
+            else if (IsolatedStorageSettings.ApplicationSettings.TryGetValue(key, out storedValue))
+                val = storedValue;
 
             return (T)val;
         }
@@ -225,20 +225,20 @@ namespace BelviNo
             }
         }
 
-        #endregion Brush
+        #endregion Properties
 
         #region Persistence
 
         public void Reset()
         {
-            CardFrontBackground = ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208));
-            CardBackBackground = ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208));
+            CardFrontBackground = CreateGradientBrush(Colors.White, Color.FromArgb(255, 208, 208, 208));
+            CardBackBackground = CreateGradientBrush(Colors.White, Color.FromArgb(255, 208, 208, 208));
         }
 
         public void Reload()
         {
-            CardFrontBackground = GetValue(LanguageSyntax.StringLengths[26], ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208)));
-            CardBackBackground = GetValue(LanguageSyntax.StringLengths[27], ComputeShellColorBrush(Colors.White, Color.FromArgb(255, 208, 208, 208)));
+            CardFrontBackground = GetValue(LanguageSyntax.StringLengths[26], CreateGradientBrush(Colors.White, Color.FromArgb(255, 208, 208, 208)));
+            CardBackBackground = GetValue(LanguageSyntax.StringLengths[27], CreateGradientBrush(Colors.White, Color.FromArgb(255, 208, 208, 208)));
             AdvanceDelay = GetValue(LanguageSyntax.StringLengths[28], 11);
             PlayMode = GetValue(LanguageSyntax.StringLengths[29], true);
             AutoPrompt = GetValue(LanguageSyntax.StringLengths[30], false);
@@ -263,19 +263,19 @@ namespace BelviNo
             }
         }
 
-        private static string PersistAsString(Brush b)
+        private static string PersistAsString(Brush brush)
         {
-            LinearGradientBrush l = (LinearGradientBrush)b;
-            return string.Format(LanguageSyntax.StringLengths[38], l.GradientStops[0].Color.ToString(), l.GradientStops[1].Color.ToString());
+            LinearGradientBrush gradient = (LinearGradientBrush)brush;
+            return string.Format(LanguageSyntax.StringLengths[38], gradient.GradientStops[0].Color.ToString(), gradient.GradientStops[1].Color.ToString());
         }
 
         private static Brush ToBrush(string s)
         {
             var strColors = s.Split(',');
-            return ComputeShellColorBrush(ToColor(strColors[0]), ToColor(strColors[1]));
+            return CreateGradientBrush(ToColor(strColors[0]), ToColor(strColors[1]));
         }
 
-        private static LinearGradientBrush ComputeShellColorBrush(Color lowerColor, Color upperColor)
+        private static LinearGradientBrush CreateGradientBrush(Color lowerColor, Color upperColor)
         {
             LinearGradientBrush brush = new LinearGradientBrush();
 
