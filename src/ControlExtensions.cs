@@ -13,7 +13,7 @@ namespace BelviNo
         /// <summary>
         /// The nearest items control above the element.
         /// </summary>
-        public static ItemsControl FindItemsConrolParent(FrameworkElement element)
+        public static ItemsControl FindItemsControlParent(FrameworkElement element)
         {
             DependencyObject parent = VisualTreeHelper.GetParent(element);
             while (parent != null && !(parent is ItemsControl))

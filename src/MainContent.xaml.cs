@@ -48,7 +48,7 @@ namespace BelviNo
             DesignerBack.ThumbnailChanged += this.OnBackThumbnailChanged;
             DesignerFront.SelectedElementChanged += this.OnFrontSelectedElementChanged;
             DesignerBack.SelectedElementChanged += this.OnBackSelectedElementChanged;
-            ColorPicker.SelectedBrushChanged += this.RBoxBrushPicker_SelectedBrushChanged;
+            ColorPicker.SelectedBrushChanged += this.ColorPicker_SelectedBrushChanged;
             ThumbnailList.ListBoxCardThumbnails.SelectionChanged += new SelectionChangedEventHandler(this.ThumbnailList.ListBoxCardThumbnails_SelectionChanged);
             RadDragAndDropManager.AddDragQueryHandler(ThumbnailList.ListBoxCardThumbnails, this.ListBox_LeftDragSource_DragQuery);
             RadDragAndDropManager.AddDragInfoHandler(ThumbnailList.ListBoxCardThumbnails, this.ListBox_LeftDragSource_DragEnded);
@@ -551,7 +551,7 @@ namespace BelviNo
             object decorations = selection.GetPropertyValue(Inline.TextDecorationsProperty);
             // Underline is detected by comparing the reference against the shared
             // TextDecorations.Underline instance.
-            btnUnderline.IsChecked = decorations is TextDecorationCollection && decorations == (object)TextDecorations.Underline;
+            btnUnderline.IsChecked = decorations is TextDecorationCollection && decorations == TextDecorations.Underline;
 
             FontFamily font = selection.GetPropertyValue(Inline.FontFamilyProperty) as FontFamily;
             if (font != null)
@@ -571,9 +571,9 @@ namespace BelviNo
             {
                 // The picker event is muted while the picker is synced, so showing the current
                 // colour does not apply it back onto the selection.
-                ColorPicker.SelectedBrushChanged -= RBoxBrushPicker_SelectedBrushChanged;
+                ColorPicker.SelectedBrushChanged -= ColorPicker_SelectedBrushChanged;
                 ColorPicker.SelectedBrush = brush;
-                ColorPicker.SelectedBrushChanged += RBoxBrushPicker_SelectedBrushChanged;
+                ColorPicker.SelectedBrushChanged += ColorPicker_SelectedBrushChanged;
             }
         }
 
@@ -739,7 +739,7 @@ namespace BelviNo
             return stream;
         }
 
-        private void UpdateCardFaceClipRect(Size size)
+        private void UpdateCardFrontClipRect(Size size)
         {
             FrontClipRect.Rect = new Rect(0, 0, size.Width, size.Height);
         }
@@ -812,7 +812,7 @@ namespace BelviNo
 
         private void CardFrontPane_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            UpdateCardFaceClipRect(e.NewSize);
+            UpdateCardFrontClipRect(e.NewSize);
         }
 
         private void CardBackFacePane_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -928,7 +928,7 @@ namespace BelviNo
         /// <summary>
         /// Applies the picked brush to the text selected in the rich text box of the active designer
         /// </summary>
-        private void RBoxBrushPicker_SelectedBrushChanged(object sender, SelectedBrushEventArgs e)
+        private void ColorPicker_SelectedBrushChanged(object sender, SelectedBrushEventArgs e)
         {
             if (m_prevSelectedCardFaceDesigner != null)
             {
@@ -967,17 +967,15 @@ namespace BelviNo
             ContentControl source = e.Options.Source as ContentControl;
             if (e.Options.Status == DragStatus.DragQuery && source != null)
             {
-                FrameworkElement dataItemToDrag = e.Options.Source;
-
-                DragVisualCue visualElement = RadDragAndDropManager.GenerateVisualCue(dataItemToDrag);
+                DragVisualCue visualElement = RadDragAndDropManager.GenerateVisualCue(source);
                 visualElement.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                visualElement.Content = dataItemToDrag.DataContext;
+                visualElement.Content = source.DataContext;
                 visualElement.ContentTemplate = source.ContentTemplate;
                 e.Options.DragCue = visualElement;
 
-                DragDropOperation ineteratingCommand = new DragDropOperation();
-                ineteratingCommand.Payload = dataItemToDrag.DataContext;
-                e.Options.Payload = ineteratingCommand;
+                DragDropOperation operation = new DragDropOperation();
+                operation.Payload = source.DataContext;
+                e.Options.Payload = operation;
             }
 
             // The query is always accepted and marked handled, even when the source is not a
@@ -990,14 +988,14 @@ namespace BelviNo
         {
             if (e.Options.Status == DragStatus.DragComplete)
             {
-                ItemsControl owner = ControlExtensions.FindItemsConrolParent(e.Options.Source);
-                IList sourceCollecton = owner.ItemsSource as IList;
+                ItemsControl owner = ControlExtensions.FindItemsControlParent(e.Options.Source);
+                IList sourceCollection = owner.ItemsSource as IList;
 
-                DragDropOperation interatingCommand = e.Options.Payload as DragDropOperation;
+                DragDropOperation operation = e.Options.Payload as DragDropOperation;
 
                 // After a drop on the list's empty end the card is there twice and the first, the
                 // old one, goes. A drop on an item has moved the card and cleared the payload.
-                sourceCollecton.Remove(interatingCommand.Payload);
+                sourceCollection.Remove(operation.Payload);
             }
         }
 
@@ -1011,9 +1009,9 @@ namespace BelviNo
             }
 
             FrameworkElement destination = e.Options.Destination;
-            DragDropOperation interatingCommand = e.Options.Payload as DragDropOperation;
+            DragDropOperation operation = e.Options.Payload as DragDropOperation;
 
-            if (e.Options.Status == DragStatus.DropDestinationQuery && destination is ListBoxItem && interatingCommand != null)
+            if (e.Options.Status == DragStatus.DropDestinationQuery && destination is ListBoxItem && operation != null)
             {
                 // Dropping an item onto itself sets no drop position, and the query result stays
                 // as set above.
@@ -1026,12 +1024,12 @@ namespace BelviNo
                 // Before and one at Y 125 gives After.
                 bool before = e.Options.CurrentDragPoint.Y - itemPosition.Y < (destination.ActualHeight / 2);
 
-                interatingCommand.DropPosition = before ? DropPosition.Before : DropPosition.After;
+                operation.DropPosition = before ? DropPosition.Before : DropPosition.After;
                 e.QueryResult = true;
                 e.Handled = true;
             }
 
-            if (e.Options.Status == DragStatus.DropDestinationQuery && destination is ListBox && interatingCommand != null)
+            if (e.Options.Status == DragStatus.DropDestinationQuery && destination is ListBox && operation != null)
             {
                 ListBox listBoxTarget = destination as ListBox;
                 if (listBoxTarget.ItemsSource != null)
@@ -1041,7 +1039,7 @@ namespace BelviNo
                     List<object> targetItems = listBoxTarget.ItemsSource.Cast<object>().ToList();
 
                     // Dropping is pointless when the dragged item already is the last one in the list
-                    if (!targetItems.Any() || targetItems.Last() != interatingCommand.Payload)
+                    if (!targetItems.Any() || targetItems.Last() != operation.Payload)
                     {
                         e.QueryResult = true;
                         e.Handled = true;
@@ -1060,21 +1058,21 @@ namespace BelviNo
 
             if (e.Options.Status == DragStatus.DropPossible && destination is ListBoxItem)
             {
-                ListBox listBoxTarget = ControlExtensions.FindItemsConrolParent(destination) as ListBox;
+                ListBox listBoxTarget = ControlExtensions.FindItemsControlParent(destination) as ListBox;
                 VisualStateManager.GoToState(listBoxTarget, "MouseOverIndicator", false);
 
                 // The drop indicator is looked up by name in the first visual child of the list
                 // box template. The handler relies on the template naming an element "visual".
                 FrameworkElement dropIndicator = (VisualTreeHelper.GetChild(listBoxTarget, 0) as FrameworkElement).FindName("visual") as FrameworkElement;
 
-                DragDropOperation interatingCommand = e.Options.Payload as DragDropOperation;
-                if (interatingCommand != null)
+                DragDropOperation operation = e.Options.Payload as DragDropOperation;
+                if (operation != null)
                 {
                     UIElement parent = VisualTreeHelper.GetParent(destination) as UIElement;
                     Point itemPosition = destination.TransformToVisual(parent).Transform(new Point());
 
                     // Show the indicator above or below the hovered item
-                    double newY = interatingCommand.DropPosition == DropPosition.Before ? itemPosition.Y : itemPosition.Y + destination.ActualHeight;
+                    double newY = operation.DropPosition == DropPosition.Before ? itemPosition.Y : itemPosition.Y + destination.ActualHeight;
                     dropIndicator.RenderTransform = new TranslateTransform { Y = newY };
                 }
 
@@ -1101,7 +1099,7 @@ namespace BelviNo
             {
                 ListBox listBoxTarget = destination as ListBox;
                 if (listBoxTarget == null)
-                    listBoxTarget = ControlExtensions.FindItemsConrolParent(e.Options.Destination) as ListBox;
+                    listBoxTarget = ControlExtensions.FindItemsControlParent(e.Options.Destination) as ListBox;
 
                 // Every end of a drag, whether impossible, cancelled or complete, returns the
                 // target list to its Normal state so the indicator is hidden.
@@ -1110,7 +1108,7 @@ namespace BelviNo
 
             if (e.Options.Status == DragStatus.DropComplete && destination is ListBoxItem)
             {
-                var listBoxDestination = ControlExtensions.FindItemsConrolParent(e.Options.Destination) as ListBox;
+                var listBoxDestination = ControlExtensions.FindItemsControlParent(e.Options.Destination) as ListBox;
                 var itemsSource = listBoxDestination.ItemsSource as IList;
                 var index = itemsSource.IndexOf(e.Options.Destination.DataContext);
                 var draggedItem = e.Options.Payload as DragDropOperation;
@@ -1156,8 +1154,8 @@ namespace BelviNo
 
             var tv = new TreeView();
             tv.ItemsSource = StorageBrowser.TreeViewStorage.ItemsSource;
-            tv.ItemContainerStyle = (Style)(Application.Current as App).Resources["StorageTreeViewItemStyle"];
-            tv.ItemTemplate = (DataTemplate)(Application.Current as App).Resources["Tree"];
+            tv.ItemContainerStyle = (Style)Application.Current.Resources["StorageTreeViewItemStyle"];
+            tv.ItemTemplate = (DataTemplate)Application.Current.Resources["Tree"];
             grid.Children.Add(tv);
 
             Button btn = new Button();
@@ -1183,8 +1181,8 @@ namespace BelviNo
         private void MoveCardsWindow_Closed(object sender, WindowClosedEventArgs e)
         {
             FrameworkElement sndr = sender as FrameworkElement;
-            CardSet perfDeck = sndr.Tag as CardSet;
-            if (perfDeck != null)
+            CardSet destinationCardSet = sndr.Tag as CardSet;
+            if (destinationCardSet != null)
             {
                 // The selection is copied because removing cards from the list changes the list
                 // box selection during the loop.
@@ -1202,8 +1200,8 @@ namespace BelviNo
                     mocards.Remove(card);
 
                     // Append the card to the destination card set
-                    perfDeck.InsertCard(card, perfDeck.Cards.Count(), true);
-                    card.CardSet = perfDeck;
+                    destinationCardSet.InsertCard(card, destinationCardSet.Cards.Count(), true);
+                    card.CardSet = destinationCardSet;
                     card.UpdateIndex();
 
                     mocards.CollectionChanged += this.Cards_CollectionChanged;
