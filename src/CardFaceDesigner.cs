@@ -130,8 +130,7 @@ namespace BelviNo
                     foreach (string s in lines.Skip(1)) {
                         p = new Paragraph();
                         Run r = new Run();
-                        if (s == "") r.Text = "";
-                        else r.Text = s;
+                        r.Text = s;
                         foreach (DependencyProperty dp in new[] { Run.FontFamilyProperty, Run.FontSizeProperty, Run.ForegroundProperty, Run.FontWeightProperty, Run.FontStyleProperty, Run.TextDecorationsProperty })
                             if (split.ReadLocalValue(dp) != DependencyProperty.UnsetValue) r.SetValue(dp, split.ReadLocalValue(dp));
                         p.Inlines.Add(r);
@@ -147,15 +146,15 @@ namespace BelviNo
 
         private void OnContentChanged(object sender, ContentChangedEventArgs e)
         {
-            RichTextBox grid = sender as RichTextBox;
+            RichTextBox rtb = sender as RichTextBox;
             // The handler is detached while paragraphs are rebuilt, because inserting and removing
             // blocks raises ContentChanged again and would re-enter this method.
-            if (grid != null) grid.ContentChanged -= OnContentChanged;
+            if (rtb != null) rtb.ContentChanged -= OnContentChanged;
 
-            if (grid != null && grid.Blocks.Count > 0) FixParagraphs(grid);
+            if (rtb != null && rtb.Blocks.Count > 0) FixParagraphs(rtb);
 
-            if (grid != null)
-                grid.ContentChanged += OnContentChanged;
+            if (rtb != null)
+                rtb.ContentChanged += OnContentChanged;
             // The thumbnail is rebuilt later on the dispatcher, after the edit has settled, rather
             // than in the middle of the content change.
             Dispatcher.BeginInvoke(new Action(BuildThumbnail));
@@ -301,7 +300,7 @@ namespace BelviNo
             // ContentSurface part inside the ViewBox.
             controller = new DesignerController();
             controller.SetCanvas(contentSurface, ViewBox);
-            controller.SelectedElementChanged += WindowsSelectedElementChanged;
+            controller.SelectedElementChanged += Controller_SelectedElementChanged;
             controller.ContentSurfaceChanged += ContentSurfaceChanged;
 
             // A left click that reaches the designer clears the selection.
@@ -339,7 +338,7 @@ namespace BelviNo
             }
         }
 
-        private void WindowsSelectedElementChanged(FrameworkElement obj)
+        private void Controller_SelectedElementChanged(FrameworkElement obj)
         {
             SelectedElement = obj;
         }
