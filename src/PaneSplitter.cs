@@ -61,17 +61,17 @@ namespace BelviNo
                 PaneView p = v as PaneView;
                 if (p != null)
                 {
-                    int row = Grid.GetRow((FrameworkElement)v);
+                    int row = Grid.GetRow(p);
                     if (row == 0)
                     {
                         paneView1 = p;
-                        ((FrameworkElement)v).SizeChanged += paneView1_SizeChanged;
+                        p.SizeChanged += paneView1_SizeChanged;
                         v.MouseLeftButtonDown += showPane1_Click;
                     }
                     else if (row == 2)
                     {
                         paneView2 = p;
-                        ((FrameworkElement)v).SizeChanged += paneView2_SizeChanged;
+                        p.SizeChanged += paneView2_SizeChanged;
                         v.MouseLeftButtonDown += showPane2_Click;
                     }
                 }
@@ -160,14 +160,14 @@ namespace BelviNo
         {
             // The parent Grid must define at least three rows. Row 2 is the row that gets
             // collapsed and restored.
-            RowDefinition splitterRow = GetParentGrid().RowDefinitions[2];
+            RowDefinition pane2Row = GetParentGrid().RowDefinitions[2];
 
             if (this.btnShowAll.IsChecked == true)
             {
                 // Save the current height before collapsing, so unchecking can restore the size
                 // the user had.
-                height = splitterRow.Height;
-                splitterRow.Height = new GridLength(0);
+                height = pane2Row.Height;
+                pane2Row.Height = new GridLength(0);
             }
             else
             {
@@ -179,7 +179,7 @@ namespace BelviNo
                     height = new GridLength(100);
                 }
 
-                splitterRow.Height = height.Value;
+                pane2Row.Height = height.Value;
             }
         }
 

@@ -12,14 +12,14 @@ namespace BelviNo
     /// </summary>
     public class PaneView : ContentControl
     {
-        private void Pane_SizeChanged(object b, SizeChangedEventArgs c)
+        private void Pane_SizeChanged(object sender, SizeChangedEventArgs e)
         {
         }
 
-        private void Pane_MouseButtonDown(object b, MouseButtonEventArgs c)
+        private void Pane_MouseButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Leaves the press unhandled so it keeps bubbling to parent elements.
-            c.Handled = false;
+            e.Handled = false;
         }
 
         public override void OnApplyTemplate()

@@ -49,13 +49,13 @@ namespace BelviNo
             // Uses the smaller of the two factors, so the card keeps its 400 by 307.87 shape and
             // fits inside the pane. With width 800 and height 307.87, the factors are 2 and 1, so
             // the scale is 1 and the size stays 400 by 307.87.
-            double ScaleFactorWidth = width / 400;
-            double ScaleFactorHeight = height / 307.87;
+            double ScaleFactorWidth = width / Storage.CardWidth;
+            double ScaleFactorHeight = height / Storage.CardHeight;
             double scale = ScaleFactorWidth;
             if (ScaleFactorHeight < ScaleFactorWidth)
                 scale = ScaleFactorHeight;
-            Width = scale * 400;
-            Height = scale * 307.87;
+            Width = scale * Storage.CardWidth;
+            Height = scale * Storage.CardHeight;
         }
 
         private void PaneSizeChanged(object sender, SizeChangedEventArgs e)
