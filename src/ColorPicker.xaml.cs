@@ -29,7 +29,7 @@ namespace BelviNo
             get { return selectedColor; }
             set
             {
-                d.t hsv = colorHelper.ColorToHsv(value);
+                HsvColor hsv = colorHelper.ColorToHsv(value);
                 updatingSliders = true;
                 HueSlider.Value = hsv.Hue;
                 SaturationSlider.Value = hsv.Saturation;

@@ -25,26 +25,6 @@ namespace j
     }
 }
 
-namespace d
-{
-    /// <summary>
-    /// Hue (degrees), saturation and value (0..1), as ColorHelper.ColorToHsv returns them.
-    /// </summary>
-    public struct t
-    {
-        public t(double hue, double saturation, double value)
-        {
-            Hue = hue;
-            Saturation = saturation;
-            Value = value;
-        }
-
-        public double Hue;
-        public double Saturation;
-        public double Value;
-    }
-}
-
 namespace BelviNo
 {
     public static class LanguageSyntax

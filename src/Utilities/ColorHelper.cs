@@ -16,8 +16,7 @@ namespace BelviNo.Utilities
 		/// </summary>
 		public Color GetSpectrumColor(double value)
 		{
-			int factor = 6;
-			value *= (double)factor;
+			value *= 6;
 			byte rising = (byte)(value % 255.0);
 			byte falling = (byte)(255 - rising);
 			int segment = (int)(value / 255.0);
@@ -75,8 +74,8 @@ namespace BelviNo.Utilities
 			hue = 6.0 * hue;
 			int sector = (int)Math.Floor(hue);
 			byte low = (byte)Math.Round(255.0 * value * (1.0 - saturation));
-			byte falling = (byte)Math.Round(255.0 * value * (1.0 - saturation * (hue - (double)sector)));
-			byte rising = (byte)Math.Round(255.0 * value * (1.0 - saturation * (1.0 - (hue - (double)sector))));
+			byte falling = (byte)Math.Round(255.0 * value * (1.0 - saturation * (hue - sector)));
+			byte rising = (byte)Math.Round(255.0 * value * (1.0 - saturation * (1.0 - (hue - sector))));
 			byte high = (byte)Math.Round(255.0 * value);
 			switch (sector)
 			{
@@ -101,11 +100,11 @@ namespace BelviNo.Utilities
 		/// <summary>
 		/// Returns hue in degrees 0..360, saturation and value in 0..1.
 		/// </summary>
-		public d.t ColorToHsv(Color color)
+		public HsvColor ColorToHsv(Color color)
 		{
-			double red = (double)color.R / 255.0;
-			double green = (double)color.G / 255.0;
-			double blue = (double)color.B / 255.0;
+			double red = color.R / 255.0;
+			double green = color.G / 255.0;
+			double blue = color.B / 255.0;
 			double max = Math.Max(red, Math.Max(green, blue));
 			double min = Math.Min(red, Math.Min(green, blue));
 			double hue = 0.0;
@@ -140,7 +139,7 @@ namespace BelviNo.Utilities
 			{
 				hue = 0.0;
 			}
-			return new d.t(hue, saturation, max);
+			return new HsvColor(hue, saturation, max);
 		}
 
 		public ColorHelper()
@@ -151,5 +150,22 @@ namespace BelviNo.Utilities
 		private const byte MinComponent = 0;
 
 		private const byte MaxComponent = byte.MaxValue;
+	}
+
+	/// <summary>
+	/// Hue (degrees), saturation and value (0..1), as ColorHelper.ColorToHsv returns them.
+	/// </summary>
+	public struct HsvColor
+	{
+		public HsvColor(double hue, double saturation, double value)
+		{
+			Hue = hue;
+			Saturation = saturation;
+			Value = value;
+		}
+
+		public double Hue;
+		public double Saturation;
+		public double Value;
 	}
 }
