@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
@@ -22,12 +21,12 @@ namespace BelviNo
         /// </summary>
         private void loadParameters()
         {
-            ((ToggleButton) chkPrompt).IsChecked = Settings.Instance.AutoPrompt;
+            chkPrompt.IsChecked = Settings.Instance.AutoPrompt;
 
             if (Settings.Instance.PlayMode)
-                ((ToggleButton) optPlayNormal).IsChecked = true;
+                optPlayNormal.IsChecked = true;
             else
-                ((ToggleButton) optPlaySpaced).IsChecked = true;
+                optPlaySpaced.IsChecked = true;
 
             // Front and back backgrounds must be LinearGradientBrush with at least two stops,
             // since setBackground reads stops 0 and 1.
@@ -39,16 +38,16 @@ namespace BelviNo
 
         private void loadLinkedImageInfo()
         {
-            var unloaded = Storage.LinkedImageAssets.Count;
+            var total = Storage.LinkedImageAssets.Count;
             var loaded = Storage.LoadedLinkedImageAssets.Count;
 
-            LinkedImagesTotal.Text = unloaded.ToString();
+            LinkedImagesTotal.Text = total.ToString();
             LinkedImagesLoaded.Text = loaded.ToString();
             // Load stays enabled only while some images are still unloaded, and Unload only once
             // any are loaded. With 5 total and 5 loaded, only Unload is enabled.
-            btnLoadLinkedImages.IsEnabled = loaded < unloaded;
+            btnLoadLinkedImages.IsEnabled = loaded < total;
             btnUnloadLinkedImages.IsEnabled = loaded > 0;
-            ((ToggleButton) chkCheckLinkedImages).IsChecked = Settings.Instance.CheckLinkedImages;
+            chkCheckLinkedImages.IsChecked = Settings.Instance.CheckLinkedImages;
         }
 
         private void populatePointList()
@@ -86,11 +85,11 @@ namespace BelviNo
             gbrush.GradientStops[1].Color = ((SolidColorBrush) e.SelectedBrush).Color;
         }
 
-        private void setBackground(BrushPickerDropDown dropStart, BrushPickerDropDown dropStop, Brush back)
+        private void setBackground(BrushPickerDropDown dropStart, BrushPickerDropDown dropStop, Brush background)
         {
             // Stop 0 maps to the start picker and stop 1 to the stop picker, matching the change
             // handlers.
-            var gbrush = back as LinearGradientBrush;
+            var gbrush = background as LinearGradientBrush;
             dropStart.SelectedBrush = new SolidColorBrush(gbrush.GradientStops[0].Color);
             dropStop.SelectedBrush = new SolidColorBrush(gbrush.GradientStops[1].Color);
         }
@@ -98,10 +97,10 @@ namespace BelviNo
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
             // IsChecked.Value needs a non-null state, so these checkboxes must not be three-state.
-            Settings.Instance.AutoPrompt = ((ToggleButton) chkPrompt).IsChecked.Value;
-            Settings.Instance.CheckLinkedImages = ((ToggleButton) chkCheckLinkedImages).IsChecked.Value;
+            Settings.Instance.AutoPrompt = chkPrompt.IsChecked.Value;
+            Settings.Instance.CheckLinkedImages = chkCheckLinkedImages.IsChecked.Value;
 
-            if (((ToggleButton) optPlayNormal).IsChecked.Value)
+            if (optPlayNormal.IsChecked.Value)
                 Settings.Instance.PlayMode = true;
             else
                 Settings.Instance.PlayMode = false;
@@ -135,7 +134,7 @@ namespace BelviNo
 
             var date = (DateTime) lbPoints.SelectedItem;
             var rst = new BackupRestore();
-            if (rst.Restore((DateTime?) date))
+            if (rst.Restore(date))
             {
                 rst.Done += restoreOrDeleteDone;
                 // The storage browser is unloaded before the restore runs. It is loaded again when
@@ -154,7 +153,7 @@ namespace BelviNo
             var date = (DateTime) lbPoints.SelectedItem;
             var rst = new BackupRestore();
             // Delete keeps the dialog open so the list can refresh when Done reports type 3.
-            if (rst.Delete((DateTime?) date))
+            if (rst.Delete(date))
             {
                 rst.Done += restoreOrDeleteDone;
                 rst.Show();
