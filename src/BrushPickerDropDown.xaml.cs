@@ -16,7 +16,7 @@ namespace BelviNo
         public static readonly DependencyProperty SelectedBrushProperty = DependencyProperty.Register("SelectedBrush", typeof(Brush), typeof(BrushPickerDropDown), new PropertyMetadata(null, SelectedBrushPropertyChanged));
         public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register("IsDropDownOpen", typeof(bool), typeof(BrushPickerDropDown), new PropertyMetadata(false, DropDownOpenPropertyChanged));
         private ComboBoxEx _dropDown;
-        private Brush brush;
+        private Brush customBrush;
         private ObservableCollection<Brush> brushes;
 
         public delegate void SelectedBrushChangedHandler(object sender, SelectedBrushEventArgs e);
@@ -140,7 +140,7 @@ namespace BelviNo
             // brush leaves the picker's own default colour.
             if (SelectedBrush == null)
             {
-                custColor.SelectedColor = Color.FromArgb(255, 128, 128, 128);
+                custColor.SelectedColor = Colors.Gray;
             }
             else if (newBrush != null)
             {
@@ -170,25 +170,25 @@ namespace BelviNo
         {
             if (brushes != null)
             {
-                Brush customBrush = null;
+                Brush itemToSelect = null;
                 if (newBrush is SolidColorBrush)
                 {
                     var scb = newBrush as SolidColorBrush;
-                    customBrush = brushes.Cast<Brush>().Where(ci => ci is SolidColorBrush && (ci as SolidColorBrush).Color == scb.Color).FirstOrDefault();
+                    itemToSelect = brushes.Where(ci => ci is SolidColorBrush && (ci as SolidColorBrush).Color == scb.Color).FirstOrDefault();
                 }
 
                 // No brush selects no item and leaves the custom slot as it is.
-                if (customBrush == null && newBrush != null)
+                if (itemToSelect == null && newBrush != null)
                 {
-                    if (brush != null)
+                    if (customBrush != null)
                     {
-                        brushes.Remove(brush);
+                        brushes.Remove(customBrush);
                     }
                     brushes.Add(newBrush);
-                    brush = newBrush;
                     customBrush = newBrush;
+                    itemToSelect = newBrush;
                 }
-                _dropDown.SelectedItem = customBrush;
+                _dropDown.SelectedItem = itemToSelect;
             }
             // Raised even when the list does not exist yet.
             InvokeSelectedBrushChanged(newBrush);
