@@ -22,15 +22,5 @@ namespace BelviNo
             Type = type;
             Success = success;
         }
-
-        internal static bool AlwaysTrue()
-        {
-            return true;
-        }
-
-        internal static bool AlwaysFalse()
-        {
-            return false;
-        }
     }
 }

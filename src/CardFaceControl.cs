@@ -11,9 +11,8 @@ namespace BelviNo
         {
             base.OnDrop(e);
 
-            var data = e.Data;
             // The dropped payload is an array of FileInfo for the files dragged in.
-            var files = (FileInfo[])data.GetData(DataFormats.FileDrop);
+            var files = (FileInfo[])e.Data.GetData(DataFormats.FileDrop);
 
             foreach (FileInfo file in files)
             {
